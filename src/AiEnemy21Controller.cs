@@ -1,4 +1,3 @@
-using Databox;
 using MEC;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,3 @@
-using Assets.Scripts.Const.GameBasic;
-using Assets.Scripts.Utils;
 using MEC;
 using System.Collections.Generic;
 using System.Linq;

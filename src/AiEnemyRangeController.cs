@@ -4,7 +4,6 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using MEC;
 using NaughtyAttributes;
 using UnityEngine;
-using UniRx.Triggers;
 using Spine.Unity;
 using UnityEngine.Scripting;
 

@@ -1,4 +1,3 @@
-using Assets.Scripts.GamePlay;
 using CodeStage.AntiCheat.ObscuredTypes;
 using DigitalRuby.ThunderAndLightning;
 using MEC;

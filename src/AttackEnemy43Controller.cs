@@ -1,4 +1,3 @@
-using Assets.Scripts.Const.GameBasic;
 using MEC;
 using UnityEngine;
 using System;

@@ -1,5 +1,3 @@
-using Dradetix.Utils;
-using Knights.Gameplay;
 using UnityEngine;
 using ELRERIA;
 

@@ -4,7 +4,6 @@ using NaughtyAttributes;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Config = Scripts.Scene.UI.Config;
 
 public class CardButtonController : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UniRx;
-using UniRx.Triggers;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 using ELRERIA;

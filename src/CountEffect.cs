@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using MEC;
-using ootii.Messages;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;

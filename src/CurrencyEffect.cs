@@ -2,7 +2,6 @@ using Spine.Unity;
 using UnityEngine;
 using DG.Tweening;
 using CodeStage.AntiCheat.ObscuredTypes;
-using ootii.Messages;
 using Spine;
 using System;
 

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Dradetix.Utils;
-using Knights.Gameplay;
 using ELRERIA;
 
 [CreateAssetMenu(fileName = "DependencyInjectionGamePlay", menuName = "ConfigGamePlay/DependencyInjectionGamePlay", order = 1)]

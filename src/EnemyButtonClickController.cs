@@ -1,5 +1,4 @@
 using System;
-using BzKovSoft.ObjectSlicer;
 using DG.Tweening;
 using NaughtyAttributes;
 using TMPro;

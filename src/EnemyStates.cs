@@ -1,13 +1,7 @@
-using Game;
 using GameSparks.Core;
 using Newtonsoft.Json;
-using NodeCanvas.Tasks.Actions;
 using UnityEngine;
-using UnityEngine.UIElements;
 using UnityEngine.Events;
-using static CardType;
-using DragonBones;
-using Game.Character;
 using UniRx;
 
 public class EnemyStates

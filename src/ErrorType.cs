@@ -1,13 +1,9 @@
 using DG.Tweening;
-using DragonBones;
 using Firebase.Analytics;
 using Newtonsoft.Json;
-using ootii.Messages;
-using RandomNameGeneratorLibrary;
 using UniRx;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UIElements;
 using static ErrorType;
 using Screen = UnityEngine.Screen;
 

@@ -51,7 +51,7 @@ public class FireBaseManager : Singleton<FireBaseManager>
         bool isActive = FirebaseRemoteConfig.ActivateFetched();
         Config.ParseShopOrder();
         PlayerPrefs.SetString("AB_TUTORIAL_END_NPC_TALK", FirebaseRemoteConfig.GetValue("AB_TUTORIAL_END_NPC_TALK").StringValue);
-        if (Gamemanager.Instance.LoadDataFrom == LoadDataFrom.Firebase)
+        if (Gamemanager.Instance.LoadDataFrom == DOWNLOAD_DATA.FireBase)
         {
             if (isActive)
             {

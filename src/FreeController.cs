@@ -7,6 +7,7 @@ using TMPro;
 using System;
 using ELRERIA.Firebase;
 using Minevik;
+using MEC;
 
 public class FreeController : PopupDataBase
 {

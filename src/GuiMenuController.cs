@@ -1,26 +1,16 @@
 #pragma warning disable 414
-using DigitalRuby.Tween;
 using MEC;
 using UnityEngine;
 using ELRERIA;
-using ELRERIA.AssetBundle;
 using System;
 using NaughtyAttributes;
 using UnityEngine.UI;
 using ELRERIA.Notification.InGame;
 using UnityEngine.SceneManagement;
 using ELRERIA.Firebase;
-using ELRERIA.Analytics;
-using _lorroMex.Firebase;
 using SIS;
-using GalviNo.Common;
 using UniRx.Async;
-using ELRERIA.CCU.Gamesparks;
-using Com.ForbiddenByte.OSA.Core;
-using Com.ForbiddenByte.OSA.DataHelpers;
-using Com.ForbiddenByte.OSA.CustomAdapters.GridView;
 using Minevik.Popup;
-using _CalnoDor.CashShop;
 
 public class GuiMenuController : Singleton<GuiMenuController>
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ootii.Actions;
 using com.ootii.Messages;
 using MEC;
 /// <summary>

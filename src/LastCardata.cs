@@ -3,7 +3,6 @@ using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using ELRERIA.LoadContent;
 using Random = UnityEngine.Random;
 
 /// <summary>

@@ -4,8 +4,6 @@ using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using ELRERIA.Firebase;
-using ELRERIA.Firebase.BeCastle.Parameters;
-using ELRERIA.Firebase.Infrastructure;
 
 
 /// <summary>

@@ -1,18 +1,11 @@
 using Minevik.Popup;
-using Assets.Scripts.Common.LCG.Core;
-using BattleCards.Multiplayer;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 using MEC;
-using Assets.Scripts.Scenes.BattleCards.Scripts.Gameplay;
-using Game.Controller;
 using System;
-using BattleCards.Network;
-using Assets.Scripts.Scenes.BattleCards.Scripts.Event.Multiplayer;
-using Game.Controller.Gameplay;
 using TMPro;
 
 public class PopupImagniationController : Singleton<PopupImagniationController>

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using TMPro;
 using UniRx;
 using UnityEngine;
-using UnityEngine.Analytics;
 using UnityEngine.UI;
 using ELRERIA;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using MEC;
+using Universe;
 public class ShopController : PopupDataBase
 {
     public Transform content;

@@ -1,8 +1,6 @@
-using CharacterSpine.Datacore;
 using Spine;
 using Spine.Unity;
 using UnityEngine;
-using EventType = CharacterSpine.Datacore.EventType;
 
     /// <summary>
     /// Sends Spine animation events to the character actions by event name. Unknown names are

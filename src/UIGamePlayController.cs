@@ -4,7 +4,6 @@ using DG.Tweening;
 using EnemyFollowTowerStates;
 using MEC;
 using NaughtyAttributes;
-using Dorlevex;
 using TMPro;
 using UniRx;
 using UniRx.Async;

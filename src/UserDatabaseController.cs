@@ -5,6 +5,7 @@ using Firebase.RemoteConfig;
 using SimpleJSON;
 using UnityEngine;
 using ELRERIA.Firebase;
+using Universe;
 
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ootii.Actions;
 using UnityEngine;
 using TMPro;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using AssetKits.ParticleImage;
 using DG.Tweening;
 using FancyScrollView;
 using Firebase.Messaging;

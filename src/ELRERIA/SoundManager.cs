@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using static Utilitys.ECoroutineManagement;
 using ELRERIA.Sound;
 using ELRERIA.Utils;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.SceneManagement;
 using UnityEngine.Events;
 using UniRx;

@@ -5,23 +5,7 @@ using NaughtyAttributes;
 using System;
 using System.Collections.Generic;
 
-namespace EnemyStates
-{
-    public enum CharacterConditions
-    {
-        Summon,
-        Move,
-        Attacking,
-        Dead,
-        SkillAttacking
-    }
 
-    public enum CharacterStatus
-    {
-        IsInRange,
-        IsMoveable
-    }
-}
 
 
 

@@ -1,6 +1,4 @@
 using System;
-using ELRERIA.UI.ScrollView;
-using diacriticen;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;

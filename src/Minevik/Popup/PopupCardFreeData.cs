@@ -5,10 +5,8 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using ELRERIA;
-using YM.Utility;
 using Random = UnityEngine.Random;
 using UniRx;
-using YM.View;
 using TMPro;
 
 namespace Minevik.Popup

@@ -1,6 +1,5 @@
 namespace Minevik.Popup
 {
-    using Langue;
     using System;
     using TMPro;
     using UnityEngine;

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Langue;
 using System;
 using TMPro;
 using UnityEngine;

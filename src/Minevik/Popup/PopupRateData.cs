@@ -1,4 +1,3 @@
-using Langue;
 using UnityEngine;
 
 namespace Minevik.Popup

@@ -1,4 +1,3 @@
-using Langue;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Langue;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
