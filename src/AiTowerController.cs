@@ -178,11 +178,11 @@ public class AiTowerController : AiEnemyController
 
                         case StateTower.StateFirstCrown:
                         case StateTower.StateSecondCrown:
-                            CrossBowlAnimation.PlayAnimationWithName("3 Attack", false, "3");
+                            CrossBowlAnimation.PlayAnimationWithName("3 Attack", false, "3", true);
                             break;
 
                         case StateTower.StateThirdCrown:
-                            CrossBowlAnimation.PlayAnimationWithName("2 Attack", false, "2");
+                            CrossBowlAnimation.PlayAnimationWithName("2 Attack", false, "2", true);
                             break;
                     }
                 }
@@ -196,7 +196,7 @@ public class AiTowerController : AiEnemyController
                         case StateTower.StateFirstCrown:
                         case StateTower.StateSecondCrown:
                         case StateTower.StateThirdCrown:
-                            CrossBowlAnimation.PlayAnimationWithName("4 Attack", false, "4");
+                            CrossBowlAnimation.PlayAnimationWithName("4 Attack", false, "4", true);
                             break;
                     }
                 }
@@ -207,14 +207,14 @@ public class AiTowerController : AiEnemyController
                 {
                     if (this.StateTower != StateTower.NoAttack)
                     {
-                        CrossBowlAnimation.PlayAnimationWithName("2 Attack", false, "2");
+                        CrossBowlAnimation.PlayAnimationWithName("2 Attack", false, "2", true);
                     }
                 }
                 else if (land ==IECharacterLand.Melee || land == IECharacterLand.Building)
                 {
                     if (this.StateTower != StateTower.NoAttack)
                     {
-                        CrossBowlAnimation.PlayAnimationWithName("5 Attack", false, "5");
+                        CrossBowlAnimation.PlayAnimationWithName("5 Attack", false, "5", true);
                     }
                 }
             }

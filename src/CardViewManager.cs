@@ -6,6 +6,7 @@ using UnityEngine.UI;
 using ELRERIA;
 using ELRERIA.Firebase;
 using ELRERIA.Notification.InGame;
+using InGame = ELRERIA.Notification.InGame;
 
 /// <summary>
 /// Collection screen: swaps a chosen card into the battle deck and, on close, saves the "new" and
@@ -82,7 +83,7 @@ public class CardViewManager : PopupDataBase
         for (int i = 0; i < totalCard; i++)
         {
             SelectCardController selectCard = BattleDeckController.CardButton[i].GetComponent<SelectCardController>();
-            selectCard.CreateSequenceRotate(Vector3.forward, duration: 0.2f, targetRotation: 1, delay: 0f, to: Ease.OutQuad);
+            selectCard.CreateSequenceRotate(Vector3.forward, duration: 0.2f, vibrato: 1, elasticity: 0f, easeCurve: Ease.OutQuad);
             // Handlers stack with +=, so CancleSwapCard has to null TaskClick or a later swap
             // would fire SwapCard several times.
             selectCard.TaskClick += () =>

@@ -14,8 +14,6 @@ using GameSparks.Api.Requests;
 using SimpleJSON;
 using SIS;
 using Minevik.Popup;
-using CardRPG;
-using Grow;
 using ELRERIA.Firebase;
 using Random = UnityEngine.Random;
 
@@ -492,7 +490,7 @@ public class ClientReceive
         int cardF = JSON.Parse(result)["CountCardFound"].AsInt;
         string userName = JSON.Parse(result)["UserName"].Value;
         GuiMenuController.Instance.InfomationUserController?.ShowProfileUser(
-            assetsCurrentArenaCode: assets.currentArena,
+            currentArena: assets.currentArena,
             UserDatabaseController.GetCurrentArenaCodeName( assets.currentArena) + StaticDatagame.ProfileSufx,
             userName,
             assets.level,
@@ -779,7 +777,7 @@ public class ClientReceive
         Chest newchest = UserDatabaseController.GetChestFromJSON(chest.ToString());
         // The chest is given to the first or second free-reward step based on the current step; in
         // any other step it is parsed but not used.
-        if (GuiMenuController.Instance.FreeUI.Step == StepFreeReward.FreeChest)
+        if (GuiMenuController.Instance.FreeUI.Step == StepFreeReward.FreeChestOne)
         {
             GuiMenuController.Instance.FreeUI.ReciveFirstChest(newchest);
         }

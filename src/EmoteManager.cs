@@ -78,7 +78,7 @@ public class EmoteManager : MonoBehaviour
         {
             // The slot index comes from the saved deck, not from the button's position.
             var indexEmote = UserDatabaseController.GetIndexEmoteInDeck(selectEmote.EmoteButton.EmoteId);
-            EmoteDeckController.SetUp(indexEmote, EmoteToMove.EmoteId, EmoteToMove.EmotePackId, Singleton<CharacterAssets>.Instance.EmoteSkeletonData.GetSkeletonDataWithIdEnemy(EmoteToMove.EmoteId));
+            EmoteDeckController.SetUp(indexEmote, EmoteToMove.EmoteId, EmoteToMove.EmotePackId, Singleton<CharacterAssets>.Instance.EmoteSkeletonData.GetSkeletonDataWithIdEnemy(EmoteToMove.EmoteId), false);
 
             //Update and save deck
             UserDatabaseController.UpdateEmoteDeck(indexEmote, EmoteToMove.EmoteId);

@@ -10,7 +10,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using static EnemyStates;
 using Random = UnityEngine.Random;
-using UltiGenerics = Minevik.Battle.UltiGenerics;
 using com.ootii.Messages;
 
 public class EnemyBaseController : MonoBehaviour, IActionCharacter

@@ -67,7 +67,7 @@ public class FreeButton : SelectItemController
         // Any other state leaves the current sprite unchanged.
         switch (state)
         {
-            case ButtonState.NormalState:
+            case ButtonState.Normal:
                 GetComponent<Image>().sprite = Normal;
                 break;
             case ButtonState.ShowNotify:

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
-using FacebookSupport;
 using FancyScrollView.Example03;
 using UnityEngine;
 using ELRERIA.Notification;
@@ -13,7 +12,6 @@ using MEC;
 using Minevik.Battle;
 using static Minevik.Battle.Extension;
 using Random = UnityEngine.Random;
-using Minevik.Battle.Core;
 
 public class Gamemanager : Singleton<Gamemanager>
 {
@@ -532,7 +530,7 @@ public class Gamemanager : Singleton<Gamemanager>
                     var _temp_x = DefaultSpaceBetweenCharacter * Mathf.Cos(Mathf.Deg2Rad * i * 360 / Singleton<Gamemanager>.Instance.Enemydata[id].NumberSpam);
                     var _temp_y = DefaultSpaceBetweenCharacter * Mathf.Sin(Mathf.Deg2Rad * i * 360 / Singleton<Gamemanager>.Instance.Enemydata[id].NumberSpam);
                     var temp_pos = new Vector3(pos.x - DefaultSpaceBetweenCharacter + _temp_x, pos.y + _temp_y, pos.z);
-                    temp = CreateGameObject(id: id, level, startPoint: temp_pos, genID: ++genID, MovingDirection.Right, KindOfEnemy.Enemy);
+                    temp = CreateGameObject(enemyId: id, level, startPoint: temp_pos, genID: ++genID, MovingDirection.Right, KindOfEnemy.Enemy);
                     groupSpawning.Add(temp);
 
                     var _char = temp?.GetComponent<Character>();
@@ -614,7 +612,7 @@ public class Gamemanager : Singleton<Gamemanager>
                     var _temp_x = DefaultSpaceBetweenCharacter * Mathf.Cos(Mathf.Deg2Rad * i * 360 / Singleton<Gamemanager>.Instance.Enemydata[id].NumberSpam);
                     var _temp_y = DefaultSpaceBetweenCharacter * Mathf.Sin(Mathf.Deg2Rad * i * 360 / Singleton<Gamemanager>.Instance.Enemydata[id].NumberSpam);
                     var temp_pos = new Vector3(pos.x + DefaultSpaceBetweenCharacter + _temp_x, pos.y + _temp_y, pos.z);
-                    temp = CreateGameObject(id: id, level, startPoint: temp_pos, genID: ++genID, MovingDirection.Left, KindOfEnemy.Player);
+                    temp = CreateGameObject(enemyId: id, level, startPoint: temp_pos, genID: ++genID, MovingDirection.Left, KindOfEnemy.Player);
                     groupSpawning.Add(temp);
                     var _char = temp?.GetComponent<Character>();
                     var dataChar = _char.Data;
@@ -669,7 +667,7 @@ public class Gamemanager : Singleton<Gamemanager>
                 enemyData.CharacterType,
                 enemyData.CharacterSubType,
                 enemyData.IsAttackMultiTarget, enemyId,
-                direction: direction, kindOfEnemy: kindOfEnemy);
+                direction: direction, kind: kindOfEnemy);
         }
         catch (Exception)
         {

@@ -334,13 +334,13 @@ public class GuiLevelController : Singleton<GuiLevelController>
             var addedData = UserDatabaseController.GetAddedData();
             prefabWin.Initialize(
                 state: StateResultBattle.Win,
-                crownLocal: (int)Singleton<GuiLevelController>.Instance.PlayerUI.CrownRx.Value,
-                crownEnemy: (int)Singleton<GuiLevelController>.Instance.EnemyUI.CrownRx.Value,
+                blueCrown: (int)Singleton<GuiLevelController>.Instance.PlayerUI.CrownRx.Value,
+                redCrown: (int)Singleton<GuiLevelController>.Instance.EnemyUI.CrownRx.Value,
                 
-                adddedChestValue: addedData.addedChest == null ? KindOfChest.FullSlot : Config.GetKindOfChest(addedData.addedChest.chestType),
-                addedCoin:  addedData.addedCoins,
-                addedTropy: addedData.addedTrophies,
-                addedExp:   addedData.addedEXP
+                chest: addedData.addedChest == null ? KindOfChest.FullSlot : Config.GetKindOfChest(addedData.addedChest.chestType),
+                coin:  addedData.addedCoins,
+                trophyChange: addedData.addedTrophies,
+                exp:   addedData.addedEXP
 
                 );
             
@@ -360,13 +360,13 @@ public class GuiLevelController : Singleton<GuiLevelController>
             var addedData = UserDatabaseController.GetAddedData();
             prefabLost.Initialize(
                 state: StateResultBattle.Lose, 
-                crownLocal: (int)Singleton<GuiLevelController>.Instance.PlayerUI.CrownRx.Value,
-                crownEnemy: (int)Singleton<GuiLevelController>.Instance.EnemyUI.CrownRx.Value,
+                blueCrown: (int)Singleton<GuiLevelController>.Instance.PlayerUI.CrownRx.Value,
+                redCrown: (int)Singleton<GuiLevelController>.Instance.EnemyUI.CrownRx.Value,
                 
-                adddedChestValue: KindOfChest.Wood,                           //default chest lose
-                addedCoin:  addedData.addedCoins,                               //result from battle
-                addedTropy: addedData.addedTrophies,
-                addedExp:   addedData.addedEXP  
+                chest: KindOfChest.Wood,                           //default chest lose
+                coin:  addedData.addedCoins,                               //result from battle
+                trophyChange: addedData.addedTrophies,
+                exp:   addedData.addedEXP  
                 
                 );;
 
@@ -385,13 +385,13 @@ public class GuiLevelController : Singleton<GuiLevelController>
             var addedData = UserDatabaseController.GetAddedData();
             prefabWin.Initialize(
                 state: StateResultBattle.Draw, 
-                crownLocal: (int)Singleton<GuiLevelController>.Instance.PlayerUI.CrownRx.Value,
-                crownEnemy: (int)Singleton<GuiLevelController>.Instance.EnemyUI.CrownRx.Value,
+                blueCrown: (int)Singleton<GuiLevelController>.Instance.PlayerUI.CrownRx.Value,
+                redCrown: (int)Singleton<GuiLevelController>.Instance.EnemyUI.CrownRx.Value,
                 
-                adddedChestValue: KindOfChest.Wood,
-                addedCoin: addedData.addedCoins,
-                addedTropy: addedData.addedTrophies,
-                addedExp: addedData.addedEXP    
+                chest: KindOfChest.Wood,
+                coin: addedData.addedCoins,
+                trophyChange: addedData.addedTrophies,
+                exp: addedData.addedEXP    
                 
                 );
             

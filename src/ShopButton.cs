@@ -18,8 +18,8 @@ public class ShopButton : SelectItemController
 
     public override void TaskOnClick()
     {
-        // No shop opening while the current menu index is MENU.
-        if (SkipTaskOnClickMethod || Singleton<GuiMenuController>.Instance.CurrentIndex == IEButtonMenu.MENU)
+        // No shop opening while the shop is already the current menu index.
+        if (SkipTaskOnClickMethod || Singleton<GuiMenuController>.Instance.CurrentIndex == IEButtonMenu.SHOP)
             return;
 
         // GotoShop only runs when touch checking is on and a gesture exists; otherwise the tap

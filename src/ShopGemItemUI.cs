@@ -1,5 +1,4 @@
 using BW;
-using BW.Manager;
 using UnityEngine;
 using UnityEngine.UI;
 using ELRERIA.Firebase;

@@ -244,7 +244,7 @@ public class SlotChestUI : SlotChest
                 // The popup is parented under Gamemanager rather than the popup canvas, so it
                 // copies the root popup canvas's reference resolution to scale the same way.
                 _newChestInfoUI.GetComponent<CanvasScaler>().referenceResolution = Singleton<Gamemanager>.Instance.RootCanvasPopup.GetComponent<CanvasScaler>().referenceResolution;
-                BeCastleAnalytics.LogChestWait((int)UserDatabaseController.GetCurrentArena().code, thisChest.chestType);
+                BeCastleAnalytics.LogChestWait(UserDatabaseController.GetCurrentArena().code, thisChest.chestType);
                 break;
             case ChestStatus.OPEN:
                 // An id of -1000 takes the local path, which shows and opens the chest straight
@@ -252,9 +252,9 @@ public class SlotChestUI : SlotChest
                 // analytics instead.
                 if (thisChest.id != -1000)
                 {
-                    // The returned task is discarded, so the slot does not wait for the server.
-                    _ = ClientRequest.UpdateChestStatus(thisChest.id, ChestStatus.OPEN);
-                    ELRERIA.Firebase.BeCastleAnalytics.LogChestOpen((int)UserDatabaseController.GetCurrentArena().code,
+                    // The slot does not wait for the server.
+                    ClientRequest.UpdateChestStatus(thisChest.id, ChestStatus.OPEN);
+                    ELRERIA.Firebase.BeCastleAnalytics.LogChestOpen(UserDatabaseController.GetCurrentArena().code,
                                                                 thisChest.chestType,
                                                                 thisChest.chestLocation,
                                                                 thisChest.coins,

@@ -38,7 +38,7 @@ public class SuperPaybackSkillController : MonoBehaviour
     public void Active(KindOfEnemy kindOfEnemy, float damagePayback,Transform targetPayback)
     {
         // Compares enum levels, so IELevelRequiment ordering must match the level order.
-        if (GetComponent<Character>().Data.EnemyLevel < LevelRquiment)
+        if ((int)GetComponent<Character>().Data.EnemyLevel < (int)LevelRquiment)
             return;
 
         if (audioClip != null)

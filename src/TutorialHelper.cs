@@ -44,7 +44,7 @@ public class TutorialHelper : MonoBehaviour
             Singleton<TutorialController>.Instance.ActiveBlock();
             int idEnemy = 1;
             int level = UserDatabaseController.GetLevel();
-            int rank = Config.userID;
+            string rank = Config.userID;
             // Fixed tutorial towers: the player tower is level-based with value 100, and the enemy
             // tower is id 1 with value 200.
             GamePlayDataController.Instance.ReceiveTowerLevelTutorial(level, 100, rank, idEnemy, 200);

@@ -1,7 +1,6 @@
 using System;
 using CodeStage.AntiCheat.ObscuredTypes;
 using DG.Tweening;
-using EnemyFollowTowerStates;
 using MEC;
 using NaughtyAttributes;
 using TMPro;

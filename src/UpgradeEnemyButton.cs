@@ -44,7 +44,7 @@ public class UpgradeEnemyButton : SelectItemController
         // request; coinNeedPlus is not used.
         if (IsShowGuideGetMoreCoin)
         {
-            ObscuredInt coinNeedPlus = Mathf.Abs(UserDatabaseController.GetCoin() - Singleton<Gamemanager>.Instance.GetCoinNeedUpgradeNextLevel(Singleton<GuiMenuController>.Instance.ViewCardUI.EnemyId, Singleton<GuiMenuController>.Instance.ViewCardUI.Level)) / Singleton<Gamemanager>.Instance.ConstantValue.exchange_rate_gem_to_coin;
+            ObscuredInt coinNeedPlus = (int)(Mathf.Abs(UserDatabaseController.GetCoin() - Singleton<Gamemanager>.Instance.GetCoinNeedUpgradeNextLevel(Singleton<GuiMenuController>.Instance.ViewCardUI.EnemyId, Singleton<GuiMenuController>.Instance.ViewCardUI.Level)) / Singleton<Gamemanager>.Instance.ConstantValue.exchange_rate_gem_to_coin);
             Singleton<PopupImagniationController>.Instance.ShowNotEnoughGem();
         }
         else
@@ -55,7 +55,7 @@ public class UpgradeEnemyButton : SelectItemController
             // No analytics during the tutorial, when a TutorialController instance exists.
             if (Singleton<TutorialController>.Instance == null)
             {
-                ELRERIA.Firebase.BeCastleAnalytics.LogUpgradeCards(UserDatabaseController.GetCurrentArena().code, UserDatabaseController.GetUserID(), view.EnemyId, view.Level, view.CurrentCard, costUpgrade, UserDatabaseController.GetCoin());
+                ELRERIA.Firebase.BeCastleAnalytics.LogUpgradeCards(UserDatabaseController.GetCurrentArena().code, UserDatabaseController.GetUserID(), view.EnemyId, view.Level, view.CurrentCard, costUpgrade, (int)UserDatabaseController.GetCoin());
             }
 
             try

@@ -409,6 +409,21 @@ public class UserDatabaseController
         userDatabase.UserAssets.wins += 1;
     }
 
+    public static void WinBattle()
+    {
+        UpdateWinCount();
+    }
+
+    public static void LoseBattle()
+    {
+        userDatabase.UserAssets.loses += 1;
+    }
+
+    public static void DrawnBattle()
+    {
+        userDatabase.UserAssets.draws += 1;
+    }
+
     public static void AddCoin(int value)
     {
         userDatabase.UserAssets.coins += value;

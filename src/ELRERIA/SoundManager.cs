@@ -134,7 +134,7 @@ namespace ELRERIA
             Action _onCompleteAfter = null
         )
         {
-            if (_soundName == SoundNameSE.NONE)
+            if (_soundName == SoundNameSE.None)
             {
                 return null;
             }
@@ -149,7 +149,7 @@ namespace ELRERIA
             Action _onCompleteAfter = null
         )
         {
-            if (_soundName == SoundNameSE.NONE)
+            if (_soundName == SoundNameSE.None)
             {
                 return null;
             }
@@ -162,7 +162,7 @@ namespace ELRERIA
             Action _onCompleteAfter = null
         )
         {
-            if (_soundName == SoundNameSE.NONE)
+            if (_soundName == SoundNameSE.None)
             {
                 return null;
             }
@@ -179,7 +179,7 @@ namespace ELRERIA
           Action _onCompleteAfter = null
         )
         {
-            if (_soundName == SoundNameSE.NONE)
+            if (_soundName == SoundNameSE.None)
             {
                 return null;
             }
@@ -283,8 +283,8 @@ namespace ELRERIA
             return PlayBackgroundMusic(_mainSoundName.ToString(), _volume, _delay, _isLoop, _fadeInTime, _fadeOutTime, _onMainStart, _onMainComplete);
         }
 
-        public BackGroundMusicPlayer PlayBackgroundMusic(string _mainSoundName, float _volume, float _delay, bool _isLoop,float _fadeInTime,float _fadeOutTime,Action _onMainStart,
-            Action _onMainComplete)
+        public BackGroundMusicPlayer PlayBackgroundMusic(string _mainSoundName, float _volume, float _delay = DefaultParamDelay, bool _isLoop = DefaultParamIsLoop, float _fadeInTime = 0, float _fadeOutTime = 0, Action _onMainStart = null,
+            Action _onMainComplete = null)
         {
             // Returns null when music is switched off or the name is missing; in both cases the
             // track already playing keeps going.

@@ -1,4 +1,4 @@
-// Stand-in for DOTween's UI/TextMeshPro shortcuts (DG.Tweening): DOFade on a TextMeshProUGUI, and
+// Stand-in for DOTween's UI/TextMeshPro shortcuts (DG.Tweening): DOFade on TextMeshPro text, and
 // the Fade target DOTweenAnimation uses (a UI Graphic, else a SpriteRenderer on the same GameObject).
 using UnityEngine;
 using UnityEngine.UI;
@@ -7,7 +7,7 @@ namespace DG.Tweening
 {
     public static class ShortcutExtensionsTMPro
     {
-        public static Tweener DOFade(this TMPro.TextMeshProUGUI target, float endValue, float duration)
+        public static Tweener DOFade(this TMPro.TMP_Text target, float endValue, float duration)
             => ShortcutExtensions.F(target, () => target.color.a, a => { var c = target.color; c.a = a; target.color = c; }, endValue, duration);
     }
 

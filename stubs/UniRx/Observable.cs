@@ -53,6 +53,10 @@ namespace UniRx
 
         /// <summary>Emits 0 once dueTime of game time has passed, then completes.</summary>
         public static IObservable<long> Timer(TimeSpan dueTime) => Rx.Timer(dueTime, MainThreadScheduler.Instance);
+        public static IObservable<long> Timer(TimeSpan dueTime, TimeSpan period) => Rx.Timer(dueTime, period, MainThreadScheduler.Instance);
+        public static IObservable<TR> Select<T, TR>(this IObservable<T> source, Func<T, TR> selector) => Rx.Select(source, selector);
+        public static IObservable<T> TakeWhile<T>(this IObservable<T> source, Func<T, bool> predicate) => Rx.TakeWhile(source, predicate);
+        public static IObservable<T> Take<T>(this IObservable<T> source, int count) => Rx.Take(source, count);
 
         /// <summary>On subscribe, runs the coroutine as a Unity coroutine; emits Unit and completes when it ends.</summary>
         public static IObservable<Unit> FromCoroutine(Func<IEnumerator> coroutine) =>

@@ -152,6 +152,7 @@ namespace UnityEngine
         public struct MinMaxCurve
         {
             public float constant;
+            public float constantMax { get => constant; set => constant = value; }
             public MinMaxCurve(float c) { constant = c; }
             public static implicit operator MinMaxCurve(float c) => new MinMaxCurve(c);
         }

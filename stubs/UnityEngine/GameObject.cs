@@ -64,6 +64,7 @@ namespace UnityEngine
         public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive) => Runtime.Descendants(this, includeInactive).SelectMany(g => g.GetComponents(type)).ToArray();
         public Component GetComponentInChildren(Type type) => Runtime.Descendants(this, false).SelectMany(g => g.GetComponents(type)).FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Runtime.Descendants(this, includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
@@ -123,6 +124,7 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive) => owner.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => owner.GetComponentsInChildren<T>(includeInactive);
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive) => owner.GetComponentsInChildren(type, includeInactive);
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => owner.GetComponentsInChildren(includeInactive, results);
         public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
         public T[] GetComponentsInParent<T>() => owner.GetComponentsInParent<T>();

@@ -67,6 +67,8 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
+        internal static readonly List<ScriptableObject> loaded = new List<ScriptableObject>();
+        public ScriptableObject() { lock (loaded) loaded.Add(this); }
         public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
         public static ScriptableObject CreateInstance(Type type)
         {
@@ -99,6 +101,8 @@ namespace UnityEngine
     public class Material : Object
     {
         public Color color { get; set; } = Color.white;
+        public Vector2 mainTextureScale { get; set; } = Vector2.one;
+        public Vector2 mainTextureOffset { get; set; }
         public Material() { }
         public Material(Material source) { name = source?.name ?? ""; color = source?.color ?? Color.white; }
         public void SetFloat(string n, float v) { }

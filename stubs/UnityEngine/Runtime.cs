@@ -312,31 +312,39 @@ namespace UnityEngine
             }
             return go;
         }
-        static readonly MethodInfo memberwise = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+        /// <summary>A copy as Unity's Instantiate makes it: a fresh object (field initializers run) with the
+        /// serialized fields copied; runtime-only fields keep their initial values.</summary>
         static Object CloneMember(Object o)
         {
-            var copy = (Object)memberwise.Invoke(o, null);
-            SetId(copy);
-            copy.destroyed = false;
-            if (copy is MonoBehaviour mb)
-            {
-                SetField(mb, "coroutines", new List<Coroutine>());
-                SetField(mb, "invokes", new List<Invocation>());
-                mb.awoken = mb.started = mb.onEnableState = false;
-            }
-            foreach (var f in SerializedFields.Fields(copy.GetType()))
-            {
-                var v = f.GetValue(copy);
-                if (v is Events.UnityEventBase) f.SetValue(copy, Activator.CreateInstance(v.GetType()));
-                else if (v is Array a && !(v is byte[])) f.SetValue(copy, a.Clone());
-                else if (v is IList l && v.GetType().IsGenericType && f.FieldType.IsGenericType) { var nl = (IList)Activator.CreateInstance(v.GetType()); foreach (var x in l) nl.Add(x); f.SetValue(copy, nl); }
-            }
+            var copy = (Object)Activator.CreateInstance(o.GetType(), true);
+            copy.name = o.name;
+            if (o is Behaviour b) typeof(Behaviour).GetField("enabledFlag", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(copy, b.enabled);
+            foreach (var f in SerializedFields.Fields(copy.GetType())) f.SetValue(copy, CopyValue(f.GetValue(o), 0));
             return copy;
         }
-        static void SetField(object o, string name, object v) => typeof(MonoBehaviour).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.SetValue(o, v);
-        static readonly FieldInfo idField = typeof(Object).GetField("instanceId", BindingFlags.Instance | BindingFlags.NonPublic);
-        static readonly FieldInfo nextIdField = typeof(Object).GetField("nextId", BindingFlags.Static | BindingFlags.NonPublic);
-        static void SetId(Object o) { int n = (int)nextIdField.GetValue(null) + 1; nextIdField.SetValue(null, n); idField.SetValue(o, n); }
+        static object CopyValue(object v, int depth)
+        {
+            switch (v)
+            {
+                case null: return null;
+                case Object _: return v;
+                case string _: return v;
+                case Events.UnityEventBase _: return Activator.CreateInstance(v.GetType());
+                case Array a:
+                    var arr = (Array)a.Clone();
+                    if (depth < 4) for (int i = 0; i < arr.Length; i++) arr.SetValue(CopyValue(arr.GetValue(i), depth + 1), i);
+                    return arr;
+                case IList l when v.GetType().IsGenericType:
+                    var nl = (IList)Activator.CreateInstance(v.GetType());
+                    foreach (var x in l) nl.Add(depth < 4 ? CopyValue(x, depth + 1) : x);
+                    return nl;
+            }
+            var t = v.GetType();
+            if (t.IsValueType || depth >= 4 || t.GetCustomAttribute<SerializableAttribute>() == null || t.GetConstructor(Type.EmptyTypes) == null) return v;
+            var c = Activator.CreateInstance(t);
+            foreach (var f in SerializedFields.Fields(t)) f.SetValue(c, CopyValue(f.GetValue(v), depth + 1));
+            return c;
+        }
         static void Remap(Component c, Dictionary<Object, Object> map)
         {
             foreach (var f in SerializedFields.Fields(c.GetType()))

@@ -190,6 +190,8 @@ namespace UnityEngine
     }
     public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
+    public static class TouchScreenKeyboard { public static bool hideInput { get; set; } }
+
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public struct Touch { public int fingerId; public Vector2 position; public Vector2 deltaPosition; public TouchPhase phase; public int tapCount; }
     public enum KeyCode { None, Escape, Space, Return, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Mouse0, Mouse1 }

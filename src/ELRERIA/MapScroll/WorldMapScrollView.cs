@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using FancyScrollView;
 using UniRx.Async;
 using UniRx;
-using static ELRERIA.LoconomyUtils;
 
 namespace ELRERIA.MapScroll
 {

@@ -61,7 +61,7 @@ namespace Lean.Pool
 				}
 				
 				// Ids matching no listed case take the default branch.
-				switch ((TypeEnemy) this.AiEnemy.Character.Data.IdEnemy)
+				switch ((TypeEnemy)(int) this.AiEnemy.Character.Data.IdEnemy)
 				{
 					case TypeEnemy.EnemyExplosion:
 						this.AnimationCharacter.SkeletonCharacter.loop = true;

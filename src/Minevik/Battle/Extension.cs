@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 namespace Minevik.Battle
 {
-	public class Extension
+	public static class Extension
 	{
 		/// <summary>
 		/// Quadratic Bezier: t = 0 gives Start and t = 1 gives End. At t = 0.5 the weights are
@@ -34,7 +34,7 @@ namespace Minevik.Battle
 		/// <summary>
 		/// The container must not be null, because Any throws on null.
 		/// </summary>
-		public static bool IsNullOrEmpty<T>(IEnumerable<T> container)
+		public static bool IsNullOrEmpty<T>(this IEnumerable<T> container)
 		{
 			return !container.Any();
 		}
@@ -71,7 +71,7 @@ namespace Minevik.Battle
 		/// Returns (-1, default) for null or empty input. Ties keep the first index: {3, 7, 7, 2}
 		/// gives (1, 7).
 		/// </summary>
-		public static (int maxIndex, T maxValue) MaxIndex<T>(IEnumerable<T> collection) where T : IComparable<T>
+		public static (int maxIndex, T maxValue) MaxIndex<T>(this IEnumerable<T> collection) where T : IComparable<T>
 		{
 			if (collection == null)
 				return (-1, default);
@@ -102,7 +102,7 @@ namespace Minevik.Battle
 		/// Returns (-1, default) for null or empty input. Ties keep the first index: {4, 2, 2}
 		/// gives (1, 2).
 		/// </summary>
-		public static (int minIndex, T minValue) MinIndex<T>(IEnumerable<T> sequence) where T : IComparable
+		public static (int minIndex, T minValue) MinIndex<T>(this IEnumerable<T> sequence) where T : IComparable
 		{
 			if (sequence == null)
 				return (-1, default);

@@ -70,7 +70,7 @@ namespace Minevik.Battle
 			}, () =>
 			{
 				var audio = Singleton<GuiLevelController>.Instance.GameplaySetting.DependencyInject.AudioNotificationDoubleEnergy;
-				Singleton<SoundManager>.Instance.PlaySoundEffect(audio.Name, volume: audio.Volume, timeDelay: audio.TimeDelay);
+				Singleton<SoundManager>.Instance.PlaySoundEffect(audio.Name, _volume: audio.Volume, _delay: audio.TimeDelay);
 				StaticDatagame.SetScaleTime(1 * Singleton<Gamemanager>.Instance.ConstantValue.coeffic_time_scale_double_energy);
 				// Double energy halves every enemy cooldown still above 1 second, truncating, so 9
 				// left becomes 4. Cooldowns of 1 or less keep running unchanged.
@@ -171,8 +171,8 @@ namespace Minevik.Battle
 					{
 						checkTenCountDownTime = true;
 						var audio = Singleton<GuiLevelController>.Instance.GameplaySetting.DependencyInject.AudioTenCountDown;
-						Singleton<SoundManager>.Instance.PlaySoundEffect(audio.Name, volume: audio.Volume, timeDelay: audio.TimeDelay,
-						() => IsForceStopSoundCountDown, doneSound: () => IsForceStopSoundCountDown = false);
+						Singleton<SoundManager>.Instance.PlaySoundEffect(audio.Name, _volume: audio.Volume, _delay: audio.TimeDelay,
+						() => IsForceStopSoundCountDown, _onComplete: () => IsForceStopSoundCountDown = false);
 					}
 					// Turns the label red at 5 seconds (10 / 2).
 					if (a == (int)(timeStartCountdown / 2))
@@ -188,7 +188,7 @@ namespace Minevik.Battle
 			() =>
 			{
 				var audio = Singleton<GuiLevelController>.Instance.GameplaySetting.DependencyInject.AudioNotificationMatchOver;
-				Singleton<SoundManager>.Instance.PlaySoundEffect(audio.Name, volume: audio.Volume, timeDelay: audio.TimeDelay);
+				Singleton<SoundManager>.Instance.PlaySoundEffect(audio.Name, _volume: audio.Volume, _delay: audio.TimeDelay);
 				Singleton<GuiLevelController>.Instance.TimeCountdown.gameObject.SetActive(false);
 				Singleton<GuiLevelController>.Instance.TimeBattleText.text = "0:00";
 				// The shake fires 0.1 s later and is tied to this GameObject.

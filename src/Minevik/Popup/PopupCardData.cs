@@ -98,7 +98,7 @@ namespace Minevik.Popup
             {
                 // A card the user does not own is shown at level 1 with zero collected cards.
                 LevelCard?.SetTermWithParams(StaticDatagame.KeyLanguageLevelForCard, 1);
-                UpdateInfomationCard(0, UserDatabaseController.GetCardNumberUpgrade(idCard, true));
+                UpdateInfomationCard(0, UserDatabaseController.GetCardNumberUpgrade(idCard));
             }
             
             NameCard.text = enemyData.Name;

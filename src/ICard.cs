@@ -1,0 +1,4 @@
+/// <summary>Marks the popups that show a single card.</summary>
+public interface ICard
+{
+}

@@ -1,0 +1,76 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Chest opening screen: shows the chest, plays its opening, then lists the coins, gems and cards
+/// it gave. Closing runs the action given at setup, then removes the screen.
+/// </summary>
+public class OpenChestUI : MonoBehaviour
+{
+    [Serializable]
+    public class EffectPrefabs
+    {
+        /// <summary>Card effects for rare, epic and legendary cards, in that order.</summary>
+        public GameObject[] Data;
+    }
+
+    public Canvas canvas;
+    public ChestImageAnimationController ChestImage;
+    public EffectPrefabs EffectOpenChest = new EffectPrefabs();
+    public Transform RootCards;
+    public LastCardata CardPrefab;
+    public TextMeshProUGUI CoinText;
+    public TextMeshProUGUI GemText;
+    public Button Exit;
+
+    private Action _onClose;
+
+    public Chest Chest { get; private set; }
+
+    public void Setup(Chest chest, Action onClose)
+    {
+        Chest = chest;
+        _onClose = onClose;
+        Config.UpdateCamera(canvas);
+        ChestImage.ActiveChest((int)Config.GetKindOfChest(chest.chestType));
+        CoinText.gameObject.SetActive(false);
+        GemText.gameObject.SetActive(false);
+        Exit.gameObject.SetActive(false);
+        Exit.onClick.AddListener(Close);
+    }
+
+    /// <summary>newCardIds: the cards the player did not own before this chest.</summary>
+    public void Open(List<int> newCardIds)
+    {
+        StartCoroutine(PlayOpen(newCardIds));
+    }
+
+    private IEnumerator PlayOpen(List<int> newCardIds)
+    {
+        // The chest animations take their skeleton in Start, one frame after the screen appears.
+        yield return null;
+        ChestImage.OpenChest();
+
+        CoinText.text = StaticDatagame.KeyPreviousAdd + Chest.coins;
+        CoinText.gameObject.SetActive(Chest.coins > 0);
+        GemText.text = StaticDatagame.KeyPreviousAdd + Chest.gems;
+        GemText.gameObject.SetActive(Chest.gems > 0);
+        foreach (CardInChest card in Chest.cards)
+        {
+            LastCardata item = Instantiate(CardPrefab, RootCards, false);
+            item.SetUp(card.id, Singleton<Gamemanager>.Instance.Enemydata[card.id].CharacterCard.ToString(), card.number, newCardIds.Contains(card.id));
+        }
+        Exit.gameObject.SetActive(true);
+    }
+
+    private void Close()
+    {
+        Exit.onClick.RemoveListener(Close);
+        _onClose?.Invoke();
+        Destroy(gameObject);
+    }
+}
