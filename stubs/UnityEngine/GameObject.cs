@@ -47,6 +47,8 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             if (type == typeof(Transform) || type == typeof(RectTransform)) return transform;
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (var needed in r.Types) if (GetComponent(needed) == null) AddComponent(needed);
             var c = (Component)Activator.CreateInstance(type, true);
             c.Attach(this);
             components.Add(c);

@@ -23,7 +23,7 @@ namespace UnityEngine
                 if (t.Assembly == typeof(Object).Assembly && t.Namespace == "UnityEngine" && (t == typeof(MonoBehaviour) || t == typeof(Behaviour) || t == typeof(Component) || t == typeof(Transform) || t == typeof(RectTransform))) break;
                 foreach (var fi in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (fi.IsInitOnly || fi.IsNotSerialized || fi.Name.Contains('<')) continue;
+                    if (fi.IsInitOnly || fi.GetCustomAttribute<NonSerializedAttribute>() != null || fi.Name.Contains('<')) continue;
                     if (!fi.IsPublic && fi.GetCustomAttribute<SerializeField>() == null) continue;
                     list.Add(fi);
                 }
