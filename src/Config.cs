@@ -620,6 +620,7 @@ public class Config
     {
         var data = Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue(USER_CHURN).StringValue;
         var dataList = JSON.Parse(data)["order"].Value.Split('#').ToList();
+        ShopOder.Clear();
         for (int i = 0; i < dataList.Count; i++)
         {
             ShopOder.Add(i, dataList[i]);

@@ -59,7 +59,15 @@ namespace GameSparks.Api.Responses
 
     public class GetDownloadableResponse : GSTypedResponse
     {
-        public string Url => Text("url");
+        /// <summary>Where the file is. A relative url names a file in the answers folder (the stand-in's download server).</summary>
+        public string Url
+        {
+            get
+            {
+                var url = Text("url");
+                return url == null || url.Contains("://") || System.IO.Path.IsPathRooted(url) ? url : System.IO.Path.Combine(GameSparks.Platforms.AnswerPlatform.AnswersFolder, url);
+            }
+        }
 
         public long? Size
         {

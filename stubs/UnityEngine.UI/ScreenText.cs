@@ -24,7 +24,7 @@ namespace UnityEngine.UI
                     yield return go;
         }
 
-        /// <summary>The text of each active, enabled Text / TMP_Text that is not empty.</summary>
+        /// <summary>"Name: text" of each active, enabled Text / TMP_Text that is not empty.</summary>
         public static IEnumerable<string> VisibleTexts()
         {
             foreach (var go in Walk())
@@ -32,7 +32,7 @@ namespace UnityEngine.UI
                 {
                     if (!g.enabled) continue;
                     var s = g is Text t ? t.text : g is TMP_Text tmp ? tmp.text : null;
-                    if (!string.IsNullOrEmpty(s)) yield return s;
+                    if (!string.IsNullOrEmpty(s)) yield return go.name + ": " + s;
                 }
         }
 

@@ -37,7 +37,29 @@ namespace UnityEngine
         public static event Action OnLateUpdate;
         public static event Action OnFrameEnd;
 
-        public static void Step() => Runtime.Frame(FrameStep, OnUpdate, OnLateUpdate, OnFrameEnd);
+        public static void Step()
+        {
+            PaceWithBackgroundWork();
+            Runtime.Frame(FrameStep, OnUpdate, OnLateUpdate, OnFrameEnd);
+        }
+
+        static readonly System.Diagnostics.Stopwatch realClock = System.Diagnostics.Stopwatch.StartNew();
+        static double lastFrameReal;
+        /// <summary>Frames run as fast as they can, but while work started with Task.Run is still going a
+        /// frame takes its real time, as on the device, so that game time does not outrun that work.</summary>
+        static void PaceWithBackgroundWork()
+        {
+            double due = lastFrameReal + FrameStep;
+            while (BackgroundBusy() && realClock.Elapsed.TotalSeconds < due) Thread.Sleep(1);
+            lastFrameReal = realClock.Elapsed.TotalSeconds;
+        }
+        static bool BackgroundBusy()
+        {
+            ThreadPool.GetMaxThreads(out int max, out _);
+            ThreadPool.GetAvailableThreads(out int available, out _);
+            int busy = max - available - (Thread.CurrentThread.IsThreadPoolThread ? 1 : 0);
+            return busy > 0 || ThreadPool.PendingWorkItemCount > 0;
+        }
         public static void RunFor(float seconds)
         {
             int frames = Math.Max(1, (int)Math.Ceiling(seconds / FrameStep - 1e-4));
