@@ -197,7 +197,17 @@ namespace UnityEngine
     {
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
-        public Bounds bounds => new Bounds(transform.position + (Vector3)offset, Vector3.one);
+        /// <summary>The world box the collider covers (its shape's box, scaled by the transform).</summary>
+        public Bounds bounds
+        {
+            get
+            {
+                var s = transform.lossyScale;
+                var c = transform.position + new Vector3(offset.x * s.x, offset.y * s.y, 0);
+                var size = this is BoxCollider2D b ? b.size : this is CircleCollider2D r ? new Vector2(r.radius * 2, r.radius * 2) : Vector2.one;
+                return new Bounds(c, new Vector3(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y), 1));
+            }
+        }
         public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
         public bool OverlapPoint(Vector2 p) => bounds.Contains(new Vector3(p.x, p.y, bounds.center.z));
     }
@@ -217,6 +227,36 @@ namespace UnityEngine
         public void MovePosition(Vector2 p) => transform.position = p;
         public void AddForce(Vector2 f) { }
     }
+    /// <summary>Trigger messages between 2D colliders whose boxes overlap (OnTriggerEnter2D / Stay2D / Exit2D), once a frame.</summary>
+    internal static class Triggers2D
+    {
+        static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+        internal static void Step()
+        {
+            var all = Object.FindObjectsOfType<Collider2D>();
+            var now = new HashSet<(Collider2D, Collider2D)>();
+            for (int i = 0; i < all.Length; i++)
+                for (int j = i + 1; j < all.Length; j++)
+                {
+                    Collider2D a = all[i], b = all[j];
+                    if (!a.enabled || !b.enabled || !(a.isTrigger || b.isTrigger) || a.gameObject == b.gameObject) continue;
+                    if (!Overlap(a.bounds, b.bounds)) continue;
+                    var pair = a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a);
+                    now.Add(pair);
+                    Send(pair, touching.Contains(pair) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
+                }
+            foreach (var gone in touching)
+                if (!now.Contains(gone) && gone.Item1 && gone.Item2) Send(gone, "OnTriggerExit2D");
+            touching = now;
+        }
+        static bool Overlap(Bounds a, Bounds b) => a.min.x <= b.max.x && b.min.x <= a.max.x && a.min.y <= b.max.y && b.min.y <= a.max.y;
+        static void Send((Collider2D a, Collider2D b) p, string message)
+        {
+            foreach (var c in p.a.gameObject.GetComponents<MonoBehaviour>()) if (c.isActiveAndEnabled && p.b) Runtime.CallMessage(c, message, p.b);
+            foreach (var c in p.b.gameObject.GetComponents<MonoBehaviour>()) if (c.isActiveAndEnabled && p.a) Runtime.CallMessage(c, message, p.a);
+        }
+    }
+
     public class Collision2D { public Collider2D collider; public GameObject gameObject => collider?.gameObject; public Transform transform => collider?.transform; }
     public struct RaycastHit2D
     {

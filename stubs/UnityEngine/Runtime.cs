@@ -139,6 +139,12 @@ namespace UnityEngine
         internal static void Register(GameObject go) => objects.Add(go);
         internal static IEnumerable<GameObject> AllObjects() => objects.Where(g => !g.destroyed && !g.isAsset && !InAsset(g)).ToList();
         static bool InAsset(GameObject g) => g.transform.root.gameObject.isAsset;
+        /// <summary>Destroys every object, kept ones and assets too (a new start in the same process).</summary>
+        public static void Clear()
+        {
+            foreach (var g in objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(g);
+            toDestroy.Clear(); destroyLater.Clear(); pendingLoad = null;
+        }
         public static IEnumerable<GameObject> Roots() => objects.Where(g => !g.destroyed && g.transform.parent == null && !g.isAsset).ToList();
         internal static int RootIndex(GameObject g) => Roots().ToList().IndexOf(g);
         internal static IEnumerable<GameObject> Descendants(GameObject go, bool includeInactive)
@@ -237,6 +243,7 @@ namespace UnityEngine
             Time.frameCount++;
 
             foreach (var b in LiveBehaviours().Where(b => !b.started && !b.destroyed)) { b.started = true; Invoke(b, b.messages.Start); }
+            Triggers2D.Step();
             foreach (var b in LiveBehaviours()) if (b.isActiveAndEnabled && b.started) Invoke(b, b.messages.Update);
             Safe(onUpdate);
             foreach (var b in objects.Where(g => !g.destroyed).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList())

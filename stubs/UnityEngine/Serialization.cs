@@ -97,6 +97,8 @@ namespace UnityEngine
                 if (t.IsAbstract) return null;
                 var found = IsGameType(t) ? sceneLookup?.Invoke(t) : null;
                 if (found != null) return found;
+                var dressed = SceneManagement.SceneList.DressedPlaceholder(t, fieldName, owner);
+                if (dressed != null) { FillReferences(dressed.gameObject, sceneLookup, depth + 1); return dressed; }
                 var child = Child(owner, fieldName);
                 var comp = child.AddComponent(t);
                 FillReferences(child, sceneLookup, depth + 1);

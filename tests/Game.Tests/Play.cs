@@ -1,0 +1,61 @@
+// Test helpers: the program run as its users run it (the host, fed typed commands), and a fresh world in this process.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class Play
+{
+    public static string Answers => Path.Combine(AppContext.BaseDirectory, "answers");
+
+    public static string NewFolder() => Directory.CreateTempSubdirectory("game-test-").FullName;
+
+    /// <summary>Runs the host with the commands on its input; returns what it printed.</summary>
+    public static string Host(string commands, string dataDir, string answersDir = null)
+    {
+        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
+        {
+            RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
+            WorkingDirectory = AppContext.BaseDirectory,
+        };
+        start.Environment["GAME_DATA_DIR"] = dataDir;
+        start.Environment["GAME_ANSWERS"] = answersDir ?? Answers;
+        using var process = Process.Start(start);
+        var error = process.StandardError.ReadToEndAsync();
+        process.StandardInput.Write(commands.Replace(";", "\n") + "\nquit\n");
+        process.StandardInput.Close();
+        var output = process.StandardOutput.ReadToEnd();
+        Assert.True(process.WaitForExit(120_000), "the host did not end");
+        Assert.Equal(0, process.ExitCode);
+        return output + error.Result;
+    }
+
+    /// <summary>A copy of the shipped answers with the login answer changed.</summary>
+    public static string AnswersWithLogin(Action<JsonNode> change)
+    {
+        var folder = NewFolder();
+        foreach (var file in Directory.GetFiles(Answers)) File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+        var path = Path.Combine(folder, "DeviceAuthenticationRequest.json");
+        var login = JsonNode.Parse(File.ReadAllText(path));
+        change(login["scriptData"]);
+        File.WriteAllText(path, login.ToJsonString());
+        return folder;
+    }
+
+    /// <summary>The shipped login answer's scriptData.</summary>
+    public static JsonNode Login() => JsonNode.Parse(File.ReadAllText(Path.Combine(Answers, "DeviceAuthenticationRequest.json")))["scriptData"];
+
+    /// <summary>An empty world with its own data folder: no objects, no saved values.</summary>
+    public static void NewWorld()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", NewFolder());
+        Environment.SetEnvironmentVariable("GAME_ANSWERS", Answers);
+        PlayerPrefs.Reload();
+        EngineLoop.Install();
+        Runtime.Clear();
+    }
+}
