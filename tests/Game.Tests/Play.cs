@@ -15,7 +15,7 @@ static class Play
     public static string NewFolder() => Directory.CreateTempSubdirectory("game-test-").FullName;
 
     /// <summary>Runs the host with the commands on its input; returns what it printed.</summary>
-    public static string Host(string commands, string dataDir, string answersDir = null)
+    public static string Host(string commands, string dataDir, string answersDir = null, params (string name, string value)[] settings)
     {
         var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
         {
@@ -24,6 +24,7 @@ static class Play
         };
         start.Environment["GAME_DATA_DIR"] = dataDir;
         start.Environment["GAME_ANSWERS"] = answersDir ?? Answers;
+        foreach (var (name, value) in settings) start.Environment[name] = value;
         using var process = Process.Start(start);
         var error = process.StandardError.ReadToEndAsync();
         process.StandardInput.Write(commands.Replace(";", "\n") + "\nquit\n");
@@ -43,6 +44,26 @@ static class Play
         var login = JsonNode.Parse(File.ReadAllText(path));
         change(login["scriptData"]);
         File.WriteAllText(path, login.ToJsonString());
+        return folder;
+    }
+
+    /// <summary>A copy of the shipped answers with one answer file replaced.</summary>
+    public static string AnswersWith(string file, string json)
+    {
+        var folder = AnswersWithLogin(_ => { });
+        File.WriteAllText(Path.Combine(folder, file), json);
+        return folder;
+    }
+
+    /// <summary>A copy of the scene list with one scene's file changed.</summary>
+    public static string ScenesWith(string scene, Action<JsonNode> change)
+    {
+        var folder = NewFolder();
+        foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "scenes"))) File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+        var path = Path.Combine(folder, scene + ".json");
+        var list = JsonNode.Parse(File.ReadAllText(path));
+        change(list["scenes"][scene]);
+        File.WriteAllText(path, list.ToJsonString());
         return folder;
     }
 

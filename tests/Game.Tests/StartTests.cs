@@ -30,4 +30,43 @@ public class StartTests
         Assert.DoesNotContain("[Scene] Menu", output);
         Assert.DoesNotContain("GetDownloadableRequest", output);
     }
+
+    [Fact]
+    public void MaintenanceShowsItsPopup()
+    {
+        var answers = Play.AnswersWithLogin(login => login["remote_config_2"]["MAINTAIN_DEVELOP"] = true);
+        Assert.Contains("titlePopupText: Maintenance", Play.Host("wait 0.3;screen", Play.NewFolder(), answers));
+    }
+
+    [Fact]
+    public void NoServerShowsTheNoInternetPopup()
+    {
+        var output = Play.Host("wait 3;screen", Play.NewFolder(), null, ("GAME_OFFLINE", "1"));
+        Assert.Contains("titlePopupText: No Connection", output);
+        Assert.DoesNotContain("DeviceAuthenticationRequest", output);
+    }
+
+    [Fact]
+    public void ATimeoutLogsInAgainAndABanShowsItsPopup()
+    {
+        var timeout = Play.Host("wait 0.5", Play.NewFolder(), Play.AnswersWith("DeviceAuthenticationRequest.json", "{\"error\":{\"error\":\"timeout\"}}"));
+        Assert.True(timeout.Split("[GameSparks] DeviceAuthenticationRequest").Length > 3);
+        var banned = Play.Host("wait 1;screen", Play.NewFolder(), Play.AnswersWith("DeviceAuthenticationRequest.json", "{\"error\":{\"error\":107}}"));
+        Assert.Contains("titlePopupText: Account Banned", banned);
+        Assert.DoesNotContain("[Scene] Menu", banned);
+    }
+
+    [Fact]
+    public void WithFirebaseAsTheDataSourceTheDataComesFromTheDatabase()
+    {
+        var scenes = Play.ScenesWith("Loading", loading =>
+        {
+            foreach (var item in loading.AsArray())
+                if ((string)item["name"] == "Gamemanager") item["set"]["LoadDataFrom"] = "FireBase";
+        });
+        var output = Play.Host("wait 10;screen", Play.NewFolder(), null, ("GAME_SCENES", scenes));
+        Assert.Contains("[Firebase] database read /develop/1/game-data", output);
+        Assert.DoesNotContain("GetDownloadableRequest", output);
+        Assert.Contains("NameProfile: Player", output);
+    }
 }
