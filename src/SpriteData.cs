@@ -1,8 +1,8 @@
 using UnityEngine;
 
-/// <summary>A table of sprites, read by index (for example by an enum's value or an id - 1).</summary>
-[CreateAssetMenu(fileName = "SpriteData", menuName = "ConfigGamePlay/SpriteData")]
-public class SpriteData : ScriptableObject
+/// <summary>A table of sprites, read by index (for example by an enum's value or an id - 1). Kept on a
+/// prefab the scenes and settings assets point at.</summary>
+public class SpriteData : MonoBehaviour
 {
     public Sprite[] Data;
 }
