@@ -599,7 +599,7 @@ public class PopupImagniationController : Singleton<PopupImagniationController>
         // Outside normal gameplay type, the battle is frozen before the popup appears. This pauses
         // the game, stops enemy positioning and both towers' arrow coroutines, and disposes of the
         // battle timers and enemy cards.
-        if (Config.GameplayType != StaticBien.TypeGamePlay.Normal)
+        if (Config.GameplayType != GAMEPLAY_TYPE.NONE)
         {
             StaticDatagame.IsPause = true;
             Singleton<GuiLevelController>.Instance.enemyPositionBattleManager.Pause();
