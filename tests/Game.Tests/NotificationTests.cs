@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using System.Linq;
+using ELRERIA.Notification.InGame;
+using Xunit;
+
+/// <summary>The rules of the in-game badges: conditions saved per kind, counted and pruned on the menu's start.</summary>
+public class NotificationTests
+{
+    static void Save(KindNotificationInGame kind, string type, params int[] ids) =>
+        UltiGenerics.SavePersident(kind.ToString().ToLower(), new ConditionItemData(type, ids.Select(id => new ConditionItem(id, 1)).ToList()));
+
+    static List<int> Saved(KindNotificationInGame kind)
+    {
+        var data = new ConditionItemData();
+        UltiGenerics.LoadPersident(kind.ToString().ToLower(), data);
+        return data.Data.Select(c => c.Id).ToList();
+    }
+
+    [Fact]
+    public void NothingSavedCountsNothingAndSchedulesNothing()
+    {
+        Play.NewWorld();
+        Assert.Equal((0, false), NotificationInGameSchedule.DeserializeCountTo(KindNotificationInGame.N_Card_New));
+    }
+
+    [Fact]
+    public void AKindWithoutACheckCountsNothingAndKeepsItsConditions()
+    {
+        Play.NewWorld();
+        Save(KindNotificationInGame.N_Quest_Available, "n_quest_available", 4, 5);
+        Assert.Equal((0, true), NotificationInGameSchedule.DeserializeCountTo(KindNotificationInGame.N_Quest_Available));
+        Assert.Equal(new List<int> { 4, 5 }, Saved(KindNotificationInGame.N_Quest_Available));
+    }
+
+    [Fact]
+    public void NewCardsStillNewAreCountedAndTheSeenOnesAreRemoved()
+    {
+        Play.NewWorld();
+        StaticDatagame.SetStatusCard(1, 1);
+        StaticDatagame.SetStatusCard(2, 1);
+        StaticDatagame.SetStatusCard(3, 0);
+        Save(KindNotificationInGame.N_Card_New, "N_Card_New", 1, 2, 3);
+        Assert.Equal((2, true), NotificationInGameSchedule.DeserializeCountTo(KindNotificationInGame.N_Card_New));
+        Assert.Equal(new List<int> { 1, 2 }, Saved(KindNotificationInGame.N_Card_New));
+    }
+}
