@@ -2471,7 +2471,7 @@ public class UserDatabaseController
             {
                 if (userDatabase.UserQuest.QuestChest[i].currentNumbers >= userDatabase.UserQuest.QuestChest[i].maxNumbers)
                 {
-                    return;
+                    continue;
                 }
                 userDatabase.UserQuest.QuestChest[i].currentNumbers += number;
                 if (userDatabase.UserQuest.QuestChest[i].currentNumbers > userDatabase.UserQuest.QuestChest[i].maxNumbers)
@@ -2487,7 +2487,7 @@ public class UserDatabaseController
             {
                 if (userDatabase.UserQuest.Quests[i].currentNumbers >= userDatabase.UserQuest.Quests[i].maxNumbers)
                 {
-                    return;
+                    continue;
                 }
                 userDatabase.UserQuest.Quests[i].currentNumbers += number;
                 if (userDatabase.UserQuest.Quests[i].currentNumbers > userDatabase.UserQuest.Quests[i].maxNumbers)

@@ -70,6 +70,28 @@ static class Play
     /// <summary>The shipped login answer's scriptData.</summary>
     public static JsonNode Login() => JsonNode.Parse(File.ReadAllText(Path.Combine(Answers, "DeviceAuthenticationRequest.json")))["scriptData"];
 
+    /// <summary>A new world where the login answer has just been stored (the profile store emptied first).</summary>
+    public static void ReceiveLogin(JsonNode login)
+    {
+        NewWorld();
+        typeof(UserDatabaseController).GetField("userDatabase", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
+            .SetValue(null, new UserDatabase());
+        var manager = new GameObject("Gamemanager").AddComponent<Gamemanager>();
+        manager.LoadDataFrom = DOWNLOAD_DATA.FireBase;
+        UserDatabaseController.ReceiveUserData(login.ToJsonString());
+    }
+
+    /// <summary>What the program printed while the action ran (requests to the server stand-in among it).</summary>
+    public static string Printed(Action action)
+    {
+        var output = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(output);
+        try { action(); }
+        finally { Console.SetOut(console); }
+        return output.ToString();
+    }
+
     /// <summary>An empty world with its own data folder: no objects, no saved values.</summary>
     public static void NewWorld()
     {

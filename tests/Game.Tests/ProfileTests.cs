@@ -8,16 +8,7 @@ using Xunit;
 /// <summary>The rules the start rests on: storing the login payload and reading the static data.</summary>
 public class ProfileTests
 {
-    static void Receive(JsonNode login)
-    {
-        Play.NewWorld();
-        // a new start: the profile store is empty, as at the program's start
-        typeof(UserDatabaseController).GetField("userDatabase", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
-            .SetValue(null, new UserDatabase());
-        var manager = new GameObject("Gamemanager").AddComponent<Gamemanager>();
-        manager.LoadDataFrom = DOWNLOAD_DATA.FireBase;
-        UserDatabaseController.ReceiveUserData(login.ToJsonString());
-    }
+    static void Receive(JsonNode login) => Play.ReceiveLogin(login);
 
     static JsonNode LoginWithChests(int slotIndex, params string[] locations)
     {
@@ -66,16 +57,8 @@ public class ProfileTests
     {
         var login = Play.Login();
         login["shop"] = null;
-        var output = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(output);
-        try
-        {
-            Receive(login);
-            EngineLoop.Step();
-        }
-        finally { Console.SetOut(console); }
-        Assert.Contains("LogEventRequest GetAllShop", output.ToString());
+        var output = Play.Printed(() => { Receive(login); EngineLoop.Step(); });
+        Assert.Contains("LogEventRequest GetAllShop", output);
     }
 
     [Fact]
