@@ -25,7 +25,7 @@ static class Program
             {
                 switch (words[0])
                 {
-                    case "quit": return 0;
+                    case "quit": Quit(); return 0;
                     case "wait": EngineLoop.RunFor(float.Parse(rest, CultureInfo.InvariantCulture)); break;
                     case "screen": PrintScreen(); break;
                     case "tap": Tap(rest); break;
@@ -36,7 +36,17 @@ static class Program
             }
             catch (Exception e) { Console.WriteLine("> " + e.Message); }
         }
+        Quit();
         return 0;
+    }
+
+    /// <summary>The player's quit: OnApplicationQuit to every object, then each is disabled and destroyed (OnDisable,
+    /// OnDestroy), as Unity does when the app closes.</summary>
+    static void Quit()
+    {
+        var roots = Runtime.Roots().ToList();
+        foreach (var root in roots) root.BroadcastMessage("OnApplicationQuit");
+        foreach (var root in roots) UnityEngine.Object.DestroyImmediate(root);
     }
 
     static GameObject Named(string name) =>

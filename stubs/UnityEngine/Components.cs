@@ -136,7 +136,7 @@ namespace UnityEngine
         public int priority { get; set; } = 128;
         public AudioRolloffMode rolloffMode { get; set; }
         public bool isPlaying => playingUntil >= 0 && (loop || Time.unscaledTime < playingUntil);
-        public void Play() => playingUntil = Time.unscaledTime + (clip?.length ?? 0f);
+        public void Play() { playingUntil = Time.unscaledTime + (clip?.length ?? 0f); Debug.Log($"[Audio] {clip?.name}{(loop ? " (loop)" : "")}"); }
         public void Play(ulong delay) => Play();
         public void PlayDelayed(float delay) => playingUntil = Time.unscaledTime + delay + (clip?.length ?? 0f);
         public void PlayOneShot(AudioClip c) { }
