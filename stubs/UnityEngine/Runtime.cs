@@ -358,7 +358,11 @@ namespace UnityEngine
                 case null: return null;
                 case Object _: return v;
                 case string _: return v;
-                case Events.UnityEventBase _: return Activator.CreateInstance(v.GetType());
+                case Events.IPersistentEvent e:
+                    // the copy keeps the inspector's calls (Remap points them at the copy) but none added in code
+                    var fresh = (Events.IPersistentEvent)Activator.CreateInstance(v.GetType());
+                    fresh.PersistentCalls.AddRange(e.PersistentCalls.Select(c => new Events.PersistentCall { Target = c.Target, Component = c.Component, Method = c.Method, Argument = c.Argument }));
+                    return fresh;
                 case Array a:
                     var arr = (Array)a.Clone();
                     if (depth < 4) for (int i = 0; i < arr.Length; i++) arr.SetValue(CopyValue(arr.GetValue(i), depth + 1), i);
@@ -380,6 +384,10 @@ namespace UnityEngine
             {
                 var v = f.GetValue(c);
                 if (v is Object o && map.TryGetValue(o, out var m)) f.SetValue(c, m);
+                else if (v is Events.IPersistentEvent ev)
+                {
+                    foreach (var call in ev.PersistentCalls) if (call.Target != null && map.TryGetValue(call.Target, out var mt)) call.Target = (GameObject)mt;
+                }
                 else if (v is Array arr && typeof(Object).IsAssignableFrom(arr.GetType().GetElementType()))
                 {
                     for (int i = 0; i < arr.Length; i++) if (arr.GetValue(i) is Object e && map.TryGetValue(e, out var me)) arr.SetValue(me, i);

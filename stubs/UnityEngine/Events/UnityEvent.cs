@@ -9,9 +9,11 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1>(T0 a, T1 b);
     public delegate void UnityAction<T0, T1, T2>(T0 a, T1 b, T2 c);
 
-    public abstract class UnityEventBase
+    public abstract class UnityEventBase : IPersistentEvent
     {
-        public int GetPersistentEventCount() => 0;
+        public List<PersistentCall> PersistentCalls { get; } = new List<PersistentCall>();
+        public int GetPersistentEventCount() => PersistentCalls.Count;
+        protected void InvokePersistent() { foreach (var c in PersistentCalls.ToArray()) c.Invoke(); }
         public abstract void RemoveAllListeners();
     }
 
@@ -23,7 +25,7 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction a) => listeners.Remove(a);
         public override void RemoveAllListeners() => listeners.Clear();
         public int ListenerCount => listeners.Count;
-        public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
+        public void Invoke() { InvokePersistent(); foreach (var l in listeners.ToArray()) l(); }
     }
 
     [Serializable]
@@ -33,7 +35,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> a) => listeners.Add(a);
         public void RemoveListener(UnityAction<T0> a) => listeners.Remove(a);
         public override void RemoveAllListeners() => listeners.Clear();
-        public void Invoke(T0 v) { foreach (var l in listeners.ToArray()) l(v); }
+        public void Invoke(T0 v) { InvokePersistent(); foreach (var l in listeners.ToArray()) l(v); }
     }
 
     [Serializable]
@@ -43,6 +45,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0, T1> a) => listeners.Add(a);
         public void RemoveListener(UnityAction<T0, T1> a) => listeners.Remove(a);
         public override void RemoveAllListeners() => listeners.Clear();
-        public void Invoke(T0 a, T1 b) { foreach (var l in listeners.ToArray()) l(a, b); }
+        public void Invoke(T0 a, T1 b) { InvokePersistent(); foreach (var l in listeners.ToArray()) l(a, b); }
     }
 }
