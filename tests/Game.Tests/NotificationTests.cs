@@ -44,3 +44,20 @@ public class NotificationTests
         Assert.Equal(new List<int> { 1, 2 }, Saved(KindNotificationInGame.N_Card_New));
     }
 }
+
+/// <summary>Analytics as the start sends them: the first start's events carry the first-time prefix, later ones not.</summary>
+public class AnalyticsTests
+{
+    [Fact]
+    public void TheFirstStartLogsFirstTimeEventsAndTheNextStartLogsLoadingEvents()
+    {
+        var data = Play.NewFolder();
+        var first = Play.Host("wait 10", data);
+        Assert.Contains("[Firebase] event ftue_1_app_start app_version=1.0.0", first);
+        Assert.Contains("[Firebase] event ftue_7_auth_success app_version=1.0.0 user_id=1001", first);
+        Assert.Contains("[Firebase] event ftue_13_download_success", first);
+        var second = Play.Host("wait 10", data);
+        Assert.Contains("[Firebase] event loading_1_app_start app_version=1.0.0", second);
+        Assert.DoesNotContain("ftue_", second);
+    }
+}
