@@ -88,7 +88,7 @@ public class BarrellSpell : BaseSpell
         for (int i = 0; i < numberUnitToSpawn; i++)
         {
             // Each unit is placed one unit further back in x, e.g. 3 units at x 5, 4, 3.
-            GamePlayDataController.Instance.RequestSummonUnit(IdCharacterInBarrel, new Vector2(point.x - i, point.y), character.Data.KindOfEnemy, timedelay, character.GenID);
+            GamePlayDataController.Instance.RequestSummonUnit(IdCharacterInBarrel, new Vector2(point.x - i, point.y), character.Data.KindOfEnemy, (int)character.Data.EnemyLevel, character.GenID);
         }
     }
 }

@@ -50,8 +50,11 @@ public class BulletController : DamageOnTouch
         {
             isFired = false;
             Destroy(gameObject);
+            // The hit lands only while the shooter still aims at this target (DamageOnTouch hits
+            // the shooter's first target only); a shooter that died or lost all targets misses.
+            var shooter = Character != null ? Character.GetComponent<AiEnemyController>() : null;
             var targetCollider = target.GetComponent<Collider2D>();
-            if (targetCollider != null)
+            if (targetCollider != null && shooter != null && shooter.MultipleTargets.Count > 0)
             {
                 OnTriggerEnter2D(targetCollider);
             }

@@ -107,8 +107,7 @@ public class Character : MonoBehaviour
             {
                 try
                 {
-                    // The stored raw damage becomes the current health. Anything reading
-                    // AttackDamge still gets the value scaled by KindOfEnemy.
+                    // Its own damage becomes its current health, so the hit it sends itself kills it.
                     Data.AttackDamge = data.CurrentHealth;
                     MessageDispatcher.SendMessage(gameObject, gameObject, EventID.OnDamage.ToString(), this, EnumMessageDelay.IMMEDIATE);
                 }

@@ -462,7 +462,7 @@ public class EnemyBaseController : MonoBehaviour, IActionCharacter
 		if (UltiGenerics.ExistInList((int)fromEnemy.Data.IdEnemy, StaticDatagame.SpellCardDamageTower) && this.gameObject.tag == "Tower")
 		{
 			this.Health.Damage((int)((float)fromEnemy.Data.AttackDamge * fromEnemy.damageMutiple *
-						Singleton<Gamemanager>.Instance.EnemyDataFollowLevels[(int)fromEnemy.Data.IdEnemy][(int)fromEnemy.Data.EnemyLevel].properties[1].value / 100f), false);
+						Singleton<Gamemanager>.Instance.EnemyDataFollowLevels[(int)fromEnemy.Data.IdEnemy][(int)fromEnemy.Data.EnemyLevel - 1].properties[1].value / 100f), false);
 		}
 		else
 		{

@@ -51,9 +51,9 @@ public class EnergybarController : MonoBehaviour
         _maxValue = EnergyForceBackground.localPosition.x;
         _minvalue = EnergyForceBackground.localPosition.x - EnergyForceBackground.rect.width;
         _increase = new Vector3(EnergyForceBackground.rect.width / Singleton<Gamemanager>.Instance.EnergyPlayer.MaxEnergy, 0, 0);
-        // This shifts the fill left by the missing share of a full bar of 8. For example, 3 energy
-        // on a 400-wide bar moves it (8-3)/8*400 = 250 left.
-        var distance = (float)(8 - Singleton<Gamemanager>.Instance.EnergyPlayer.CurrentEnergy) / Singleton<Gamemanager>.Instance.EnergyPlayer.MaxEnergy;
+        // This shifts the fill left by the missing share of the full bar. For example, 3 of 8
+        // energy on a 400-wide bar moves it (8-3)/8*400 = 250 left.
+        var distance = (float)(Singleton<Gamemanager>.Instance.EnergyPlayer.MaxEnergy - Singleton<Gamemanager>.Instance.EnergyPlayer.CurrentEnergy) / Singleton<Gamemanager>.Instance.EnergyPlayer.MaxEnergy;
         var deltaPos = new Vector3(distance * EnergyForceBackground.rect.width, 0, 0);
         EnergyForce.localPosition -= deltaPos;
 

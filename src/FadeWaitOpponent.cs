@@ -5,9 +5,11 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The "waiting for opponent" screen over the arena at battle start. FadeOut waits WaitTime
-/// seconds, fades every graphic out over the given time and then destroys the screen, which is
-/// what GamePlayDataController waits for before showing "Ready, fight".
+/// The "waiting for opponent" screen over the arena at battle start. Its start starts the battle
+/// (GuiLevelController.StartGame). FadeOut waits WaitTime seconds, fades every graphic out over the
+/// given time and then destroys the screen, which is what GamePlayDataController waits for before
+/// showing "Ready, fight"; as it goes the camera zooms onto the field (the towers rise) and the
+/// battle UI and the opponent's plan start (GuiLevelController.StartGamePlan).
 /// </summary>
 public class FadeWaitOpponent : MonoBehaviour
 {
@@ -19,6 +21,11 @@ public class FadeWaitOpponent : MonoBehaviour
     public float WaitTime;
 
     private bool isFading;
+
+    private void Start()
+    {
+        Singleton<GuiLevelController>.Instance.StartGame();
+    }
 
     /// <summary>
     /// arenaCode is the language key of the arena's name.
@@ -61,6 +68,8 @@ public class FadeWaitOpponent : MonoBehaviour
             }
             yield return 0f;
         }
+        Singleton<GuiLevelController>.Instance.IsCameraZooming = true;
+        Singleton<GuiLevelController>.Instance.StartGamePlan();
         Destroy(gameObject);
     }
 }

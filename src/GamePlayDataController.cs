@@ -841,7 +841,7 @@ public class GamePlayDataController : MonoBehaviour
             List<Character> charcters = Singleton<GuiLevelController>.Instance.GetCharacterByGenID(targetID);
             if (charcters.Count == 0)
             {
-                charcters = Singleton<GuiLevelController>.Instance.GetCharacterByGenID(targetID, false);
+                charcters = Singleton<GuiLevelController>.Instance.GetCharacterByGenID(targetID, true);
             }
             if (charcters.Count != 0)
             {

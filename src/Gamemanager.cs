@@ -248,7 +248,7 @@ public class Gamemanager : Singleton<Gamemanager>
                 Singleton<GuiLevelController>.Instance.EvalutePointDamage(Singleton<GuiLevelController>.Instance.PointCompetitor, Singleton<GuiLevelController>.Instance.ContainerCompetitor, 0f, 10f);
                 int maxV = 0;
                 maxV = Singleton<GuiLevelController>.Instance.PointCompetitor.MaxIndex().Item1;
-                if (maxV > 0)
+                if (maxV >= 0)
                 {
                     Singleton<GuiLevelController>.Instance.CurrentTargetOfGod = Singleton<GuiLevelController>.Instance.ContainerCompetitor[maxV]; /// point to god
                 }

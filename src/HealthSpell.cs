@@ -48,9 +48,10 @@ public class HealthSpell : BaseSpell
 
         Timing.CallDelayed(TimeDelayCallActive, () =>
         {
-            // The kindOfEnemy passed on is the same value; area comes from property 0.
+            // GetTargetes takes the side opposite the kind it is given, so the kind is flipped to
+            // reach the caster's own units; area comes from property 0.
             GetTargetes(MultipleTargets, character.Data.CharacterTargetAttacks,
-                     (kindOfEnemy == KindOfEnemy.Player) ? KindOfEnemy.Player : KindOfEnemy.Enemy, spellData.properties[0].value);
+                     (kindOfEnemy == KindOfEnemy.Player) ? KindOfEnemy.Enemy : KindOfEnemy.Player, spellData.properties[0].value);
 
             foreach (var t in MultipleTargets.ToArray())
             {

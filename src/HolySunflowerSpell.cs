@@ -46,7 +46,7 @@ public class HolySunflowerSpell : BaseSpell
         Timing.CallDelayed(TimeDelayCallActive, () =>
         {
             GetTargetes(MultipleTargets, character.Data.CharacterTargetAttacks,
-                    (kindOfEnemy == KindOfEnemy.Player) ? KindOfEnemy.Player : KindOfEnemy.Enemy, spellData.properties[0].value);
+                    (kindOfEnemy == KindOfEnemy.Player) ? KindOfEnemy.Enemy : KindOfEnemy.Player, spellData.properties[0].value);
 
             foreach (var t in MultipleTargets.ToArray())
             {

@@ -42,50 +42,9 @@ public class CharacterData
     public ObscuredFloat CountDown { get => countDown; set => countDown = value; }
     public ObscuredFloat MaxHealth { get => maxHealth; set => maxHealth = value; }
 
-    /// <summary>
-    /// Reads are scaled by KindOfEnemy, but the setter stores the raw value. A stored 12 reads as
-    /// 120 for Player, 0 for Enemy, and 12 for any other kind. Reading and then writing back
-    /// therefore compounds the scaling.
-    /// </summary>
-    public ObscuredFloat AttackDamge
-    {
-        get
-        {
-            if (KindOfEnemy == KindOfEnemy.Enemy) return 0;
-            if (KindOfEnemy == KindOfEnemy.Player) return attackDamge * 10;
-            return attackDamge;
-        }
-        set => attackDamge = value;
-    }
-
-    /// <summary>
-    /// Raw speed is doubled for Player and reads 0 for Enemy. For example, a stored 1.5 reads as 3
-    /// for Player.
-    /// </summary>
-    public ObscuredFloat MoveSpeed
-    {
-        get
-        {
-            if (KindOfEnemy == KindOfEnemy.Enemy) return 0;
-            if (KindOfEnemy == KindOfEnemy.Player) return moveSpeed * 2;
-            return moveSpeed;
-        }
-        set => moveSpeed = value;
-    }
-
-    /// <summary>
-    /// Raw range is doubled for Player and reads 0 for Enemy; other kinds read it unchanged.
-    /// </summary>
-    public ObscuredFloat RangeAttack
-    {
-        get
-        {
-            if (KindOfEnemy == KindOfEnemy.Enemy) return 0;
-            if (KindOfEnemy == KindOfEnemy.Player) return rangeAttack * 2;
-            return rangeAttack;
-        }
-        set => rangeAttack = value;
-    }
+    public ObscuredFloat AttackDamge { get => attackDamge; set => attackDamge = value; }
+    public ObscuredFloat MoveSpeed { get => moveSpeed; set => moveSpeed = value; }
+    public ObscuredFloat RangeAttack { get => rangeAttack; set => rangeAttack = value; }
 
     public ObscuredFloat CurrentHealth { get => currentHealth; set => currentHealth = value; }
     public ObscuredInt EnemyLevel { get => enemyLevel; set => enemyLevel = value; }

@@ -6,8 +6,8 @@ namespace TMPro
 {
     public abstract class TMP_Text : Graphic
     {
-        string content = "";
-        public virtual string text { get => content; set => content = value ?? ""; }
+        [UnityEngine.SerializeField] string m_text = "";   // serialized as in Unity, so a list or a prefab gives its text
+        public virtual string text { get => m_text; set => m_text = value ?? ""; }
         public float fontSize { get; set; } = 36f;
     }
 

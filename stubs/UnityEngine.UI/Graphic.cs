@@ -29,8 +29,8 @@ namespace UnityEngine.UI
 
     public class Text : Graphic
     {
-        string content = "";
-        public virtual string text { get => content; set => content = value ?? ""; }
+        [UnityEngine.SerializeField] string m_text = "";   // serialized as in Unity, so a list or a prefab gives its text
+        public virtual string text { get => m_text; set => m_text = value ?? ""; }
         public int fontSize { get; set; } = 14;
     }
 }

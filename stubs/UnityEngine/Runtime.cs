@@ -361,7 +361,7 @@ namespace UnityEngine
                 case Events.IPersistentEvent e:
                     // the copy keeps the inspector's calls (Remap points them at the copy) but none added in code
                     var fresh = (Events.IPersistentEvent)Activator.CreateInstance(v.GetType());
-                    fresh.PersistentCalls.AddRange(e.PersistentCalls.Select(c => new Events.PersistentCall { Target = c.Target, Component = c.Component, Method = c.Method, Argument = c.Argument }));
+                    fresh.PersistentCalls.AddRange(e.PersistentCalls.Select(c => new Events.PersistentCall { Target = c.Target, Component = c.Component, Method = c.Method, Argument = c.Argument, ObjectArgument = c.ObjectArgument }));
                     return fresh;
                 case Array a:
                     var arr = (Array)a.Clone();
@@ -386,7 +386,11 @@ namespace UnityEngine
                 if (v is Object o && map.TryGetValue(o, out var m)) f.SetValue(c, m);
                 else if (v is Events.IPersistentEvent ev)
                 {
-                    foreach (var call in ev.PersistentCalls) if (call.Target != null && map.TryGetValue(call.Target, out var mt)) call.Target = (GameObject)mt;
+                    foreach (var call in ev.PersistentCalls)
+                    {
+                        if (call.Target != null && map.TryGetValue(call.Target, out var mt)) call.Target = (GameObject)mt;
+                        if (call.ObjectArgument != null && map.TryGetValue(call.ObjectArgument, out var ma)) call.ObjectArgument = (GameObject)ma;
+                    }
                 }
                 else if (v is Array arr && typeof(Object).IsAssignableFrom(arr.GetType().GetElementType()))
                 {
