@@ -52,6 +52,13 @@ public class CardViewManager : PopupDataBase
             string deckString = UserDatabaseController.GetDeckJSON(deckId);
             ClientRequest.UpdateBattleDeck(deckId, deckString);
         }
+        // The emote deck likewise, when an emote swap changed it.
+        EmoteDeckController emoteDeck = Singleton<GuiMenuController>.Instance.EmoteUI.EmoteDeckController;
+        if (emoteDeck.IsUpdateEmoteDeck)
+        {
+            emoteDeck.IsUpdateEmoteDeck = false;
+            ClientRequest.UpdateEmotionDeck(JsonHelper.RemoveItems(JsonHelper.ToJson(UserDatabaseController.GetEmoteDeck().ToArray())));
+        }
         gameObject.SetActive(false);
 
     }

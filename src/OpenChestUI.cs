@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
@@ -28,6 +27,7 @@ public class OpenChestUI : MonoBehaviour
     public Button Exit;
 
     private Action _onClose;
+    private List<int> _newCardIds;
 
     public Chest Chest { get; private set; }
 
@@ -43,16 +43,21 @@ public class OpenChestUI : MonoBehaviour
         Exit.onClick.AddListener(Close);
     }
 
-    /// <summary>newCardIds: the cards the player did not own before this chest.</summary>
+    /// <summary>
+    /// newCardIds: the cards the player did not own before this chest. The opening plays on the
+    /// screen's next Update: the chest animations take their skeleton in Start, which runs first.
+    /// </summary>
     public void Open(List<int> newCardIds)
     {
-        StartCoroutine(PlayOpen(newCardIds));
+        _newCardIds = newCardIds;
     }
 
-    private IEnumerator PlayOpen(List<int> newCardIds)
+    private void Update()
     {
-        // The chest animations take their skeleton in Start, one frame after the screen appears.
-        yield return null;
+        if (_newCardIds == null)
+            return;
+        List<int> newCardIds = _newCardIds;
+        _newCardIds = null;
         ChestImage.OpenChest();
 
         CoinText.text = StaticDatagame.KeyPreviousAdd + Chest.coins;
