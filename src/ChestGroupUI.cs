@@ -106,6 +106,11 @@ public class ChestGroupUI : Singleton<ChestGroupUI>
             slot.gameObject.SetActive(chest != null);
             if (chest != null)
             {
+                // A slot shows each chest as a fresh slot would: InitSlot only hides what a state
+                // does not use, so what an earlier state hid is shown again first.
+                slot.stateKey.gameObject.SetActive(true);
+                slot.timeObj.SetActive(true);
+                slot.valueTxT.gameObject.SetActive(true);
                 slot.InitSlot(chest, isHaveWaitChest, i, newChest != null && chest.id == newChest.id);
             }
         }

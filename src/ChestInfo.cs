@@ -3,6 +3,7 @@ using System.Linq;
 using ELRERIA.Firebase;
 using Minevik;
 using TMPro;
+using SIS;
 using UnityEngine;
 
 /// <summary>
@@ -45,6 +46,14 @@ public class ChestInfo : MonoBehaviour
         };
         openNowButton.TaskClick = () =>
         {
+            // The server's answer opens the chest but brings no balance, so the gems are taken here.
+            if (UserDatabaseController.GetGem() < gems)
+            {
+                Singleton<PopupImagniationController>.Instance.ShowNotEnoughGem();
+                return;
+            }
+            UserDatabaseController.AddGem(-gems);
+            DBManager.Save();
             ClientRequest.UpdateChestStatus(chest.id, ChestStatus.OPEN);
             BeCastleAnalytics.LogChestUnlockGem(arenaCode, chest.chestType, gems, UserDatabaseController.GetUserID());
             Close(onClose);

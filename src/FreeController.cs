@@ -99,6 +99,7 @@ public class FreeController : PopupDataBase
             Step = StepFreeReward.FreeChestOne;
             _timeToOpen = 0;
             CancelInvoke("UpdateTimeCooldown");
+            ActiveStep();
         }
     }
 
@@ -113,7 +114,7 @@ public class FreeController : PopupDataBase
         var time = (long) (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0)).TotalMilliseconds;
         UserDatabaseController.UpdateTimeRemainChestFreeReward(time);
         ClientRequest.UpdateFreeReward(time, 1);
-        chest.chestType = KindOfChest.Wood.ToString();
+        chest.chestType = ChestType.WOOD;
         Singleton<ChestGroupUI>.Instance.ShowOpenChest(chest, null);
         Singleton<ChestGroupUI>.Instance.OpenChest();
         
@@ -203,7 +204,7 @@ public class FreeController : PopupDataBase
         itemChestFirst.TaskClick += () =>
         {
             BeCastleAnalytics.LogRewardFreeChest(UserDatabaseController.GetCurrentArena().code, UserDatabaseController.GetUserID(), 0, os);
-            ClientRequest.GetOneChest(firstChest.ToString(), UserDatabaseController.GetCurrentArenaCode());
+            ClientRequest.GetOneChest(firstChest.ToString().ToUpper(), UserDatabaseController.GetCurrentArenaCode());
         };
     }
 
@@ -388,7 +389,7 @@ public class FreeController : PopupDataBase
     {
         Timing.CallDelayed(.3f, () =>
         {
-            ClientRequest.GetOneChest(secondChest.ToString(), UserDatabaseController.GetCurrentArenaCode());
+            ClientRequest.GetOneChest(secondChest.ToString().ToUpper(), UserDatabaseController.GetCurrentArenaCode());
             
             BeCastleAnalytics.LogRewardAdDone(UserDatabaseController.GetCurrentArena().code, UserDatabaseController.GetUserID(),
                 os, Singleton<AdmobController>.Instance.CurrentIdRewardVideo, 3, (int)UserDatabaseController.GetCoin(),

@@ -71,20 +71,20 @@ namespace UnityEngine
                 var y = top.Current;
                 switch (y)
                 {
-                    case null: waitingOn = NextFrame; return true;
+                    case null: waitingOn = NextFrame; yieldFrame = Time.frameCount; return true;
                     case WaitForSeconds w: waitingOn = w; resumeAt = Time.time + w.seconds; return true;
                     case Coroutine c: waitingOn = c; return true;
                     case AsyncOperation a: waitingOn = a; return true;
                     case WaitForEndOfFrame e: waitingOn = e; return true;
                     case IEnumerator inner: stack.Push(inner); continue;
-                    default: waitingOn = NextFrame; return true;
+                    default: waitingOn = NextFrame; yieldFrame = Time.frameCount; return true;
                 }
             }
             done = true;
             return false;
         }
         static readonly object NextFrame = new object();
-        internal object startedFrame;
+        int yieldFrame;
         bool Ready(bool endOfFrame)
         {
             switch (waitingOn)
@@ -94,7 +94,7 @@ namespace UnityEngine
                 case Coroutine c: return c.done;
                 case AsyncOperation a: return a.isDone;
                 case WaitForEndOfFrame _: return endOfFrame;
-                default: return true;
+                default: return Time.frameCount > yieldFrame;
             }
         }
     }
