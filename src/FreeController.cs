@@ -330,12 +330,15 @@ public class FreeController : PopupDataBase
             switch (step)
             {
                 case StepFreeReward.FreeCoin:
+                    Singleton<AdmobController>.Instance.rewardBasedVideo.OnAdRewarded -= HandleRewardCoin;
                     Singleton<AdmobController>.Instance.rewardBasedVideo.OnAdRewarded += HandleRewardCoin;
                     break;
                 case StepFreeReward.FreeGem:
+                    Singleton<AdmobController>.Instance.rewardBasedVideo.OnAdRewarded -= HandleRewardGem;
                     Singleton<AdmobController>.Instance.rewardBasedVideo.OnAdRewarded += HandleRewardGem;
                     break;
                 case StepFreeReward.FreeChestSecond:
+                    Singleton<AdmobController>.Instance.rewardBasedVideo.OnAdRewarded -= HandleRewardChestSecond;
                     Singleton<AdmobController>.Instance.rewardBasedVideo.OnAdRewarded += HandleRewardChestSecond;
                     break;
             }

@@ -78,6 +78,8 @@ namespace GoogleMobileAds.Api
         }
 
         /// <summary>Does nothing unless a video is loaded; the video is used up by showing it.</summary>
+        private int shown;
+
         public void Show()
         {
             if (!loaded) return;
@@ -85,7 +87,10 @@ namespace GoogleMobileAds.Api
             Console.WriteLine("[Ads] show rewarded video " + unitId);
             Enqueue(() => OnAdOpening?.Invoke(this, EventArgs.Empty));
             Enqueue(() => OnAdStarted?.Invoke(this, EventArgs.Empty));
-            Enqueue(() => OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 }));
+            // GAME_ADS_UNREWARDED=N: the player closes the first N videos before their end, so no reward comes
+            int.TryParse(Environment.GetEnvironmentVariable("GAME_ADS_UNREWARDED"), out int unrewarded);
+            if (++shown > unrewarded)
+                Enqueue(() => OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 }));
             Enqueue(() => OnAdClosed?.Invoke(this, EventArgs.Empty));
         }
 

@@ -43,4 +43,15 @@ public class FreeRewardTests
         Assert.Contains("itemChestCoinText: Collect free chest to unlock", screens[2]);
         Assert.Contains("RequestOneChest {\"chestType\":\"WOOD\"", output);
     }
+
+    [Fact]
+    public void AVideoClosedBeforeItsEndGrantsNothingAndTheNextOneGrantsOnce()
+    {
+        var output = Play.Host("wait 10;tap Free_Button;tap itemChestFirst;wait 2;tap OpenChestExit;tap itemChestCoin;wait 3;screen;tap itemChestCoin;wait 3;screen",
+            Play.NewFolder(), null, ("GAME_ADS_UNREWARDED", "1"));
+        var screens = Screens(output);
+        Assert.Contains("CoinText: 480", screens[1]); // 450 + the 30-coin chest, nothing for the closed video
+        Assert.Contains("CoinText: 580", screens[2]);
+        Assert.Single(output.Split('\n'), line => line.Contains("UpdateCurrency {\"coin\":100"));
+    }
 }
