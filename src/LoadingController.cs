@@ -82,12 +82,18 @@ public class LoadingController : Singleton<LoadingController>
         else
             BeCastleAnalytics.LogSplashSuccess(waitingTime, Config.GetOPCurrentBranch());
 
-        // The tutorial controller decides from the profile whether the tutorial runs or resumes,
-        // and loads the next scene itself.
-        if (Singleton<TutorialController>.Instance != null)
-            Singleton<TutorialController>.Instance.CheckData();
-        else
-            LoadHomeScene();
+        // Until the tutorial is marked complete on this device, the tutorial controller decides from
+        // the profile whether the tutorial runs or resumes, and loads the next scene itself. Once it
+        // is complete the tutorial data is not read (Config.GenerateData) and the menu opens.
+        TutorialController tutorial = Singleton<TutorialController>.Instance;
+        if (tutorial != null && PlayerPrefs.GetInt(Config.TUTORIAL_COMPLETE) == 0)
+        {
+            tutorial.CheckData();
+            yield break;
+        }
+        if (tutorial != null)
+            tutorial.Finish();
+        LoadHomeScene();
     }
 
     /// <summary>Logs in with this device (the server answers through ClientReceive.AuthenticationResponse).</summary>
@@ -157,9 +163,11 @@ public class LoadingController : Singleton<LoadingController>
         LoadLevel(StaticDatagame.GetNameSceneMenu());
     }
 
+    /// <summary>The tutorial battle, straight from the start (the menu, which readies Gamemanager, has not run).</summary>
     public void LoadBattle()
     {
-        LoadLevel(StaticDatagame.GetNameSceneGamePlay());
+        Singleton<Gamemanager>.Instance.Initialization();
+        Singleton<Gamemanager>.Instance.StartBattleType(GAMEPLAY_TYPE.TUTORIAL);
     }
 
     /// <summary>Loads the scene behind the loading screen, which hides once the scene is loaded.</summary>

@@ -76,6 +76,10 @@ public class OpenChestUI : MonoBehaviour
     {
         Exit.onClick.RemoveListener(Close);
         _onClose?.Invoke();
+        // Tutorial step 9 (open the reward chest) goes on to step 10 (the Cards button) once the
+        // opened chest is closed.
+        if (Singleton<TutorialController>.Instance != null && Singleton<TutorialController>.Instance.GetTutorialStep() == 9)
+            Singleton<TutorialController>.Instance.StartTutorialStep(10);
         Destroy(gameObject);
     }
 }

@@ -146,7 +146,8 @@ public class SpawnEnemyController : MonoBehaviour
 
     private bool CanPlay()
     {
-        return !StaticDatagame.IsPause && !Singleton<Gamemanager>.Instance.IsBattleEnd;
+        // the tutorial pauses the battle while it waits for the very drag it asks for
+        return (!StaticDatagame.IsPause || Singleton<TutorialController>.Instance != null) && !Singleton<Gamemanager>.Instance.IsBattleEnd;
     }
 
     /// <summary>

@@ -43,6 +43,7 @@ public class TutorialController : Singleton<TutorialController>
     }
 
     public void Finish() {
+        PlayerPrefs.SetInt(Config.TUTORIAL_COMPLETE, 1);
         Destroy(this);
     }
 
@@ -132,7 +133,7 @@ public class TutorialController : Singleton<TutorialController>
                     state = StateResultBattle.Draw;
                 }
                 ELRERIA.Firebase.BeCastleAnalytics.LogTutorialBattleResult(state.ToString(), UserDatabaseController.GetUserID(), GetExpRewardBattle(), GetCoinRewardBattle(), KindOfChest.Wood.ToString());
-                Singleton<GuiLevelController>.Instance.UnSchedulePause();
+                if (StaticDatagame.IsPause) Singleton<GuiLevelController>.Instance.UnSchedulePause();
                 break;
             case 7:
                 Singleton<TutorialController>.Instance.previousTutorialObject = Singleton<TutorialController>.Instance.currentTutorialObject;

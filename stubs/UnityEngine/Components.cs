@@ -147,6 +147,7 @@ namespace UnityEngine
     }
     public class AudioListener : Behaviour { public static float volume { get; set; } = 1; public static bool pause { get; set; } }
 
+    [RequireComponent(typeof(ParticleSystemRenderer))]
     public class ParticleSystem : Component
     {
         public struct MinMaxCurve

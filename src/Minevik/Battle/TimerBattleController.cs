@@ -155,6 +155,7 @@ namespace Minevik.Battle
 		/// </summary>
 		public void StartScheduleTimeBattle(int timeBattle)
 		{
+			disposableTimeBattle?.Dispose();
 			connectableTimeBattle = UltiGenerics.CreateCountDownObservable(timeBattle).Publish();
 			BattleTimeCountDownObservable = connectableTimeBattle;
 			var timeContdownAniamtion = Singleton<GuiLevelController>.Instance.TimeCountdown.GetComponent<DOTweenAnimation>();
