@@ -8,10 +8,12 @@ public class ChestBundleUI : MonoBehaviour, IShopBundle
 {
     public ShopChestItemUI itemPrefab;
     public Transform root;
+    public TMPro.TextMeshProUGUI titleTxT;
     public List<BaseShopItemUI> ListItem = new List<BaseShopItemUI>();
 
     public void Init(ShopBundle bundle, int index)
     {
+        titleTxT.text = bundle.name;
         foreach (ShopChest shopChest in ((PackChest)bundle).shopChests)
         {
             ShopChestItemUI itemUI = Instantiate(itemPrefab, root, false);

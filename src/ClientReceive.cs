@@ -570,6 +570,8 @@ public class ClientReceive
 
         UserDatabaseController.UpdateCurrency(CurrencyType.coin, coin);
         UserDatabaseController.UpdateCurrency(CurrencyType.gem, gem);
+
+        DBManager.Save();
     }
 
     public static void BuyChestResponse(LogEventResponse response)

@@ -220,7 +220,7 @@ public class ShopController : PopupDataBase
             ShopGem sg = UserDatabaseController.GetGemPack(id);
             // The analytics event is logged at once, before the player confirms. It reads the
             // balances at that moment, so the new gems are not included yet.
-            ELRERIA.Firebase.BeCastleAnalytics.LogShopPackGemClick(sg.name, sg.skuId, sg.amount, "",
+            ELRERIA.Firebase.BeCastleAnalytics.LogShopPackGemBuySuccess(sg.name, sg.skuId, sg.amount, "",
                        UserDatabaseController.GetCurrentArena().code, UserDatabaseController.GetUserID(),
                        UserDatabaseController.GetCurrentMap(), (int)UserDatabaseController.GetCoin(), (int)UserDatabaseController.GetGem(), (int)UserDatabaseController.GetEXP(),
                        (int)UserDatabaseController.GetTrophy(), UserDatabaseController.CountChestSlot(), UserDatabaseController.TotalCard("common"), UserDatabaseController.TotalCard("rare"), UserDatabaseController.TotalCard("epic"),

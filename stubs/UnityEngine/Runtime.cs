@@ -53,13 +53,16 @@ namespace UnityEngine
             while (BackgroundBusy() && realClock.Elapsed.TotalSeconds < due) Thread.Sleep(1);
             lastFrameReal = realClock.Elapsed.TotalSeconds;
         }
-        static bool BackgroundBusy()
+        static int idleBusy;
+        static int BusyThreads()
         {
             ThreadPool.GetMaxThreads(out int max, out _);
             ThreadPool.GetAvailableThreads(out int available, out _);
-            int busy = max - available - (Thread.CurrentThread.IsThreadPoolThread ? 1 : 0);
-            return busy > 0 || ThreadPool.PendingWorkItemCount > 0;
+            return max - available - (Thread.CurrentThread.IsThreadPoolThread ? 1 : 0);
         }
+        /// <summary>Work of the game's own is running: more pool threads busy than when the loop was installed
+        /// (a test runner keeps some of its own busy).</summary>
+        static bool BackgroundBusy() => BusyThreads() > idleBusy || ThreadPool.PendingWorkItemCount > 0;
         public static void RunFor(float seconds)
         {
             int frames = Math.Max(1, (int)Math.Ceiling(seconds / FrameStep - 1e-4));
@@ -72,7 +75,11 @@ namespace UnityEngine
             while (!condition() && Time.unscaledTime < end) Step();
             return condition();
         }
-        public static void Install() => Runtime.InstallContext();
+        public static void Install()
+        {
+            Runtime.InstallContext();
+            idleBusy = Math.Max(0, BusyThreads());
+        }
     }
 
     public static class Runtime

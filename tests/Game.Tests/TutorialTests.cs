@@ -54,7 +54,7 @@ public class TutorialTests
     /// calling SlotChestUI.FinishAnimation (Menu.json), one battle clock at a time (TimerBattleController).</summary>
     const string Needs = "needs the battle, menu and stand-in mends of issue 13's report";
 
-    [Fact(Skip = Needs)]
+    [Fact]
     public void ANewPlayerPlaysTheTutorialFromTheBattleToTheArenaAndTheNextStartOpensTheMenu()
     {
         var data = Play.NewFolder();
@@ -112,7 +112,7 @@ public class TutorialTests
         Assert.Contains(shown, screen);
     }
 
-    [Fact(Skip = Needs)]
+    [Fact]
     public void AStartAfterTheTutorialBattleResumesAtTheRewardChest()
     {
         var screen = Screens(Play.Host("wait 10;screen", Play.NewFolder(), Answers(6)))[1];
