@@ -45,6 +45,21 @@ public class NotificationTests
     }
 }
 
+/// <summary>The cards badge as the menu shows it: the upgradable cards of the login, one fewer once one is upgraded.</summary>
+public class BadgeTests
+{
+    [Fact]
+    public void TheCardsBadgeCountsTheUpgradableCardsAndFollowsAnUpgrade()
+    {
+        var screens = Play.Host("wait 10;screen;tap CardUpgrade_Button;tap DeckCard0;tap CardInfoButton;tap UpgradeEnemy;wait 2;tap ViewCardClose;tap CardExit;wait 1;screen",
+            Play.NewFolder()).Split("> scene:");
+        // the first badge under Home is the Cards button's: 7 cards of the login have their upgrade's copies
+        string FirstBadge(string screen) => System.Text.RegularExpressions.Regex.Match(screen, @"PointAmount: (\S+)").Groups[1].Value;
+        Assert.Equal("7", FirstBadge(screens[1]));
+        Assert.Equal("6", FirstBadge(screens[2]));
+    }
+}
+
 /// <summary>Analytics as the start sends them: the first start's events carry the first-time prefix, later ones not.</summary>
 public class AnalyticsTests
 {
