@@ -29,6 +29,8 @@ public class BubleChat : MonoBehaviour
     /// </summary>
     public void ShowMessage(int packId, int emoteId)
     {
+        // an emote roll of the tower's third kind is sent with emote 0: nothing to show
+        if (emoteId < 1) return;
         EmoteSkeleton.skeletonDataAsset = Singleton<CharacterAssets>.Instance.EmoteSkeletonData.GetSkeletonDataWithIdEnemy(emoteId);
         EmoteSkeleton.Initialize(true);
         EmoteSkeleton.loop = true;
