@@ -519,9 +519,9 @@ public class Gamemanager : Singleton<Gamemanager>
             // Multi-unit cards are placed evenly on a circle of radius
             // DefaultSpaceBetweenCharacter. For example, NumberSpam 4 with spacing 1 gives offsets
             // (1,0), (0,1), (-1,0), (0,-1), and delayMoveAnimRate values 0, 0.25, 0.5 and 0.75.
-            // Each unit's attack range is reduced by its x offset so the group reaches the same
-            // line. genID is pre-incremented, so group members get consecutive ids after the
-            // passed one.
+            // Each unit's attack range is changed by its x offset so the group reaches the same
+            // line: enemies face -x, so a member further back (+x) gets that much more range.
+            // genID is pre-incremented, so group members get consecutive ids after the passed one.
             if (Singleton<Gamemanager>.Instance.Enemydata[id].NumberSpam > 1)
             {
                 groupSpawning = new List<Transform>();
@@ -535,7 +535,7 @@ public class Gamemanager : Singleton<Gamemanager>
 
                     var _char = temp?.GetComponent<Character>();
                     var dataChar = _char.Data;
-                    dataChar.RangeAttack -= _temp_x;
+                    dataChar.RangeAttack += _temp_x;
                     _char.delayMoveAnimRate = i * 1f / Singleton<Gamemanager>.Instance.Enemydata[id].NumberSpam;
                 }
             }

@@ -88,7 +88,8 @@ public class UIGamePlayController : MonoBehaviour
     /// <summary>
     /// Health span of each segment in points. With 1000 max health and the default ratio this is
     /// (400, 300, 300), so segment 0 covers 700-1000, segment 1 covers 400-700 and segment 2 covers
-    /// 0-400.
+    /// 0-400. A segment's crown goes as soon as its health is all gone: health 700 already gives the
+    /// first crown, 400 the second.
     /// </summary>
     Vector3 HealthMaxWithRatio = new Vector3(0f, 0f, 0f);
 
@@ -256,14 +257,14 @@ public class UIGamePlayController : MonoBehaviour
     /// </summary>
     public async void SelectForce(int currentHP)
     {
-        if (currentHP >= HealthMaxWithRatio.x + HealthMaxWithRatio.y)
+        if (currentHP > HealthMaxWithRatio.x + HealthMaxWithRatio.y)
         {
             AiTower.StateTower = StateTower.StateFirstCrown;
 
             CaculateForceHealth(currentHP - HealthMaxWithRatio.x - HealthMaxWithRatio.y, HealthMaxWithRatio.z,
                 segmentHealths[0].ForceHealth);
         }
-        else if (currentHP >= HealthMaxWithRatio.x && currentHP < HealthMaxWithRatio.x + HealthMaxWithRatio.y)
+        else if (currentHP > HealthMaxWithRatio.x && currentHP <= HealthMaxWithRatio.x + HealthMaxWithRatio.y)
         {
             // A big hit can skip straight past this band, so the lower branch repeats the
             // first-crown award under the same flag.
@@ -300,7 +301,7 @@ public class UIGamePlayController : MonoBehaviour
 
             CaculateForceHealth(currentHP - HealthMaxWithRatio.x, HealthMaxWithRatio.y, segmentHealths[1].ForceHealth);
         }
-        else if (currentHP >= 0 && currentHP < HealthMaxWithRatio.x)
+        else if (currentHP >= 0 && currentHP <= HealthMaxWithRatio.x)
         {
             var getSetting = GuiLevelController.Instance.GameplaySetting.DependencyInject;
 
