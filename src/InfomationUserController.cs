@@ -133,7 +133,6 @@ public class InfomationUserController : MonoBehaviour
           {
             GuiMenuController.Instance.RegionControllers.gameObject.SetActive(false);
           }
-          GuiMenuController.Instance.Shop_Button.SetUpScrollTo(1);
           GuiMenuController.Instance.Shop_Button.TaskOnClick();
         });
       }
@@ -142,7 +141,6 @@ public class InfomationUserController : MonoBehaviour
         Timing.CallDelayed(0.08f, () =>
         {
 
-          GuiMenuController.Instance.Shop_Button.SetUpScrollTo(1);
           GuiMenuController.Instance.Shop_Button.TaskOnClick();
         });
       }
@@ -161,6 +159,7 @@ public class InfomationUserController : MonoBehaviour
     }
     // Shop data is initialised on every open that gets past the early return, before the analytics
     // event is sent.
+    GuiMenuController.Instance.Shop_Button.SetUpScrollTo(1);
     GuiMenuController.Instance.ShopUI.InitDataShop(true);
 
     // Currency, experience and trophy counts are cast from long to int, so values above
@@ -244,7 +243,6 @@ public class InfomationUserController : MonoBehaviour
             GuiMenuController.Instance.RegionControllers.gameObject.SetActive(false);
           }
 
-          GuiMenuController.Instance.Shop_Button.SetUpScrollTo(0);
           GuiMenuController.Instance.Shop_Button.TaskOnClick();
         });
       }
@@ -252,7 +250,6 @@ public class InfomationUserController : MonoBehaviour
       {
         Timing.CallDelayed(0.08f, () =>
         {
-          GuiMenuController.Instance.Shop_Button.SetUpScrollTo(0);
           GuiMenuController.Instance.Shop_Button.TaskOnClick();
         });
 
@@ -271,6 +268,7 @@ public class InfomationUserController : MonoBehaviour
     }
 
 
+    GuiMenuController.Instance.Shop_Button.SetUpScrollTo(0);
     GuiMenuController.Instance.ShopUI.InitDataShop(true);
 
 
