@@ -35,7 +35,8 @@ public class StartTests
     public void MaintenanceShowsItsPopup()
     {
         var answers = Play.AnswersWithLogin(login => login["remote_config_2"]["MAINTAIN_DEVELOP"] = true);
-        Assert.Contains("titlePopupText: Maintenance", Play.Host("wait 0.3;screen", Play.NewFolder(), answers));
+        // the popup shows while the Loading scene reads the data; the menu follows (maintenance blocks the arena there)
+        Assert.Contains("titlePopupText: Maintenance", Play.Host("wait 0.15;screen;wait 0.1;screen;wait 0.1;screen;wait 0.2;screen;wait 0.4;screen", Play.NewFolder(), answers));
     }
 
     [Fact]
