@@ -14,7 +14,6 @@ public class BattleTests
 
     const string ToBattle = "wait 10;tap Chapter_Button;tap Chapter0;tap Level1;tap FightButton;wait 2;";
 
-    static string[] Screens(string output) => output.Split("> scene:");
 
     static int Number(string screen, string label) => int.Parse(Regex.Match(screen, label + @": (\d+)").Groups[1].Value);
 
@@ -29,7 +28,7 @@ public class BattleTests
                                "tap PauseButton;screen;wait 3;screen;tap ContinueButton;wait 2;screen;" +
                                "drag Card5 13 -1;wait 3;screen;" +   // Meteor on the enemy tower
                                fight + "wait 20;screen;tap ResultOkButton;wait 5;screen", Play.NewFolder(), MapLevel1());
-        var s = Screens(output);
+        var s = Play.Screens(output);
         string Time(string screen) => Regex.Match(screen, @"TimeBattle: (\S+)").Groups[1].Value;
         // the start: full towers, 4 energy, 3 minutes
         Assert.StartsWith(" Gameplay", s[1]);
@@ -78,7 +77,7 @@ public class BattleTests
     {
         var output = Play.Host(ToBattle + "tap PauseButton;tap QuitButton;wait 3;screen", Play.NewFolder(), MapLevel1());
         Assert.Contains("campaign_battle_quit", output);
-        Assert.StartsWith(" Menu", Screens(output)[^1]);
+        Assert.StartsWith(" Menu", Play.Screens(output)[^1]);
     }
 }
 

@@ -6,7 +6,6 @@ using Xunit;
 /// <summary>The Cards screen as a player runs it: the decks, swapping cards and emotes, the card view and its upgrade.</summary>
 public class CardTests
 {
-    static string[] Screens(string output) => output.Split("> scene:");
 
     const string ToCards = "wait 10;tap CardUpgrade_Button;";
 
@@ -16,7 +15,7 @@ public class CardTests
         // the shipped upgrade answer: card 1 to level 3 with 3 cards left, 400 coins
         var output = Play.Host(ToCards + "tap DeckCard0;tap CardInfoButton;tap UpgradeEnemy;wait 2;screen;tap ViewCardClose;" +
             "tap CardButton(Clone);tap CardUseButton;tap DeckCard0;tap EmoteButton(Clone);tap EmoteUseButton;tap EmoteSlot2;tap CardExit", Play.NewFolder());
-        var upgraded = Screens(output)[1];
+        var upgraded = Play.Screens(output)[1];
         Assert.Contains("LevelText: Level 3", upgraded);
         Assert.Contains("CardNumberText: 3/10", upgraded);
         Assert.Contains("DeckCard0CardDetailText: 3/10", upgraded);
@@ -41,7 +40,7 @@ public class CardTests
                 if ((int)card["id"] == 2) { card["level"] = 8; card["number"] = 5; } // the last level of 8
             }
         });
-        var screens = Screens(Play.Host(ToCards + "tap DeckCard0;screen;tap DeckCard1;screen;tap CardInfoButton;screen;tap ViewCardClose;" +
+        var screens = Play.Screens(Play.Host(ToCards + "tap DeckCard0;screen;tap DeckCard1;screen;tap CardInfoButton;screen;tap ViewCardClose;" +
             "tap DeckCard0;tap CardInfoButton;tap UpgradeEnemy;screen", Play.NewFolder(), answers));
         Assert.Contains("CardUpgradeText: Upgrade", screens[1]);
         Assert.Contains("CardUpgradeCost: 50", screens[1]);
@@ -59,7 +58,7 @@ public class CardTests
         // deck 1's last card (card 10, 1/2) gives way to card 1 (7/4 at level 2), the first card of its collection
         var output = Play.Host(ToCards + "tap DeckTab1Button;tap CardButton(Clone);tap CardUseButton;tap DeckCard5;screen;tap CardExit;" +
             "tap CardUpgrade_Button;tap DeckTab0Button;screen", Play.NewFolder());
-        var screens = Screens(output);
+        var screens = Play.Screens(output);
         Assert.Contains("LogEventRequest UpdateCurrentDeck {\"value\":1}", output);
         Assert.Contains("DeckCard5CardDetailText: 7/4\n>   text: DeckCard5EnergyEnemyText: 3\n>   text: DeckCard5LevelEnemyText: Level 2", screens[1]);
         Assert.Contains("CardButtonCardDetailText: 1/2", screens[1]);

@@ -9,7 +9,6 @@ using Xunit;
 /// <summary>The chest slots as a player runs them from the menu: states, countdowns, the info popup, opening, the crown chest; and where chests go.</summary>
 public class ChestTests
 {
-    static string[] Screens(string output) => output.Split("> scene:");
 
     static string Time(double secondsAgo) => DateTime.UtcNow.AddSeconds(-secondsAgo).ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
 
@@ -40,7 +39,7 @@ public class ChestTests
             login["userAssets"]["chestSlotIndex"] = 1234;
         }, Changed(wood.DeepClone(), "OPEN"));
         var output = Play.Host("wait 10;screen;tap Slot2;wait 2;screen;tap OpenChestExit;tap CardUpgrade_Button;screen", Play.NewFolder(), answers);
-        var screens = Screens(output);
+        var screens = Play.Screens(output);
         Assert.Contains("Slot0State: Tap to unlock\n3h00m", screens[1]);
         Assert.Contains("Slot1State: Unlocking\n>   text: Slot1CountTime: 6h59m\n>   text: Slot1Value: 42", screens[1]); // 8 h less 1 h; a gem per 10 minutes
         Assert.Contains("Slot2State: Open!", screens[1]);
@@ -57,7 +56,7 @@ public class ChestTests
     public void AnUnlockingChestCountsDownEverySecondAndOpensAtZero()
     {
         var answers = Play.AnswersWithLogin(login => login["chests"][0] = Chest(501, "WAIT", "SILVER", 60, "[]", Time(3 * 3600 - 40)));
-        var screens = Screens(Play.Host("wait 10;screen;wait 5;screen;wait 40;screen", Play.NewFolder(), answers));
+        var screens = Play.Screens(Play.Host("wait 10;screen;wait 5;screen;wait 40;screen", Play.NewFolder(), answers));
         int Seconds(string screen) => int.Parse(Regex.Match(screen, @"Slot0CountTime: (\d+)s").Groups[1].Value);
         Assert.Equal(5, Seconds(screens[1]) - Seconds(screens[2]));
         Assert.Contains("Slot0Value: 1", screens[1]);
@@ -70,14 +69,14 @@ public class ChestTests
     {
         var unlocked = Play.AnswersWith("LogEventRequest_UpdateChestStatus.json", Changed(Chest(501, "WAIT", "SILVER", 60, "[]", Time(0)), "WAIT"));
         var output = Play.Host("wait 10;tap Slot0;screen;tap ChestInfoUnlock;wait 1;screen", Play.NewFolder(), unlocked);
-        var screens = Screens(output);
+        var screens = Play.Screens(output);
         Assert.Contains("ChestInfoCoins: 60\n>   text: ChestInfoCards: 15\n>   text: ChestInfoTime: 3h00m\n>   text: ChestInfoUnlockText: Start Unlock", screens[1]);
         Assert.Contains("UpdateChestStatus {\"id\":501,\"chestStatus\":\"WAIT\"}", output);
         Assert.Contains("Slot0State: Unlocking\n>   text: Slot0CountTime: 2h59m", screens[2]);
 
         var answers = Play.AnswersWithLogin(login => login["chests"] = new JsonArray(Chest(501, "QUEUE", "SILVER", 60, "[]"),
             Chest(503, "WAIT", "GOLD", 200, "[]", Time(0))));
-        var paid = Screens(Play.Host("wait 10;tap Slot0;screen;tap ChestInfoOpenNow;wait 3;screen", Play.NewFolder(), answers));
+        var paid = Play.Screens(Play.Host("wait 10;tap Slot0;screen;tap ChestInfoOpenNow;wait 3;screen", Play.NewFolder(), answers));
         Assert.Contains("ChestInfoOpenNowText: Open Now\n>   text: ChestInfoGems: 18", paid[1]); // 3 h at a gem per 10 minutes
         Assert.Contains("OpenChestCoin: x60", paid[2]);
         Assert.Contains("GemText: 42", paid[2]);
@@ -89,7 +88,7 @@ public class ChestTests
         var crown = Chest(502, "QUEUE", "GOLD", 200, "[{\"id\":4,\"number\":20}]", "", "CHEST_CROWN");
         var answers = Answers(login => login["userAssets"]["crowns"] = 12, Changed(crown, "OPEN"));
         var output = Play.Host("wait 10;screen;tap VictoryChest;wait 3;screen", Play.NewFolder(), answers);
-        var screens = Screens(output);
+        var screens = Play.Screens(output);
         Assert.Contains("CrownText: 10/10", screens[1]);
         Assert.Contains("UpdateChestStatus {\"id\":502,\"chestStatus\":\"OPEN\"}", output);
         Assert.Contains("OpenChestCoin: x200", screens[2]);

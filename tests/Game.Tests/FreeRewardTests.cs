@@ -4,7 +4,6 @@ using Xunit;
 /// <summary>The free rewards as a player runs them from the menu's Free button: a chest, three videos, the cooldown.</summary>
 public class FreeRewardTests
 {
-    static string[] Screens(string output) => output.Split("> scene:");
 
     [Fact]
     public void AChestThenCoinsGemsAndASecondChestEachAfterAVideoThenTheCollectedNotice()
@@ -12,7 +11,7 @@ public class FreeRewardTests
         // the shipped answers: each chest asked for is a Wood Chest of 30 coins; a video brings 100 coins or 10 gems
         var output = Play.Host("wait 10;tap Free_Button;tap itemChestFirst;wait 2;screen;tap OpenChestExit;tap itemChestCoin;wait 3;" +
             "tap itemChestGem;wait 3;tap itemChestSecond;wait 3;screen;tap OpenChestExit;tap FreeExit;tap Free_Button;screen", Play.NewFolder());
-        var screens = Screens(output);
+        var screens = Play.Screens(output);
         Assert.Contains("RequestOneChest {\"chestType\":\"WOOD\",\"currentArena\":0}", output);
         Assert.Contains("OpenChestCoin: x30", screens[1]);
         Assert.Contains("itemChestFirstText: <size=20>Next In:\n3h59m", screens[1]); // four hours from the first chest
@@ -35,7 +34,7 @@ public class FreeRewardTests
         var time = DateTimeOffset.UtcNow.AddHours(-4).AddSeconds(25).ToUnixTimeMilliseconds();
         var answers = Play.AnswersWithLogin(login => login["free_reward"] = System.Text.Json.Nodes.JsonNode.Parse($"{{\"time\":{time},\"state\":1}}"));
         var output = Play.Host("wait 10;tap Free_Button;screen;wait 25;screen;tap itemChestFirst;wait 2", Play.NewFolder(), answers);
-        var screens = Screens(output);
+        var screens = Play.Screens(output);
         Assert.Matches(@"itemChestFirstText: <size=20>Next In:\n\d+s", screens[1]);
         Assert.DoesNotContain("itemChestCoinText", screens[1]);
         Assert.Contains("UpdateFreeReward {\"time\":0,\"state\":0}", output);
@@ -49,7 +48,7 @@ public class FreeRewardTests
     {
         var output = Play.Host("wait 10;tap Free_Button;tap itemChestFirst;wait 2;tap OpenChestExit;tap itemChestCoin;wait 3;screen;tap itemChestCoin;wait 3;screen",
             Play.NewFolder(), null, ("GAME_ADS_UNREWARDED", "1"));
-        var screens = Screens(output);
+        var screens = Play.Screens(output);
         Assert.Contains("CoinText: 480", screens[1]); // 450 + the 30-coin chest, nothing for the closed video
         Assert.Contains("CoinText: 580", screens[2]);
         Assert.Single(output.Split('\n'), line => line.Contains("UpdateCurrency {\"coin\":100"));

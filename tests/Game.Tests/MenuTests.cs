@@ -7,13 +7,12 @@ using Xunit;
 /// <summary>The menu as a player runs it from the start: top bar, buttons, settings, ranks, castle view, sound.</summary>
 public class MenuTests
 {
-    static string[] Screens(string output) => output.Split("> scene:");
 
     [Fact]
     public void ExperienceReachingTheNextLevelShowsTheLevelUpPopupAndOkAppliesIt()
     {
         var answers = Play.AnswersWithLogin(login => login["userAssets"]["exp"] = 60);
-        var screens = Screens(Play.Host("wait 10;screen;tap OkButton;wait 2;screen", Play.NewFolder(), answers));
+        var screens = Play.Screens(Play.Host("wait 10;screen;tap OkButton;wait 2;screen", Play.NewFolder(), answers));
         Assert.Contains("LevelText: 3", screens[1]);
         Assert.Contains("HealthAddText: +200", screens[1]);
         Assert.Contains("LevelProfile: 3", screens[2]);
@@ -24,7 +23,7 @@ public class MenuTests
     public void TrophiesPastTheNextArenaOpenTheCastleViewOnTheNewArena()
     {
         var answers = Play.AnswersWithLogin(login => login["userAssets"]["trophies"] = 450);
-        var screens = Screens(Play.Host("wait 10;screen;tap CastleExit;screen", Play.NewFolder(), answers));
+        var screens = Play.Screens(Play.Host("wait 10;screen;tap CastleExit;screen", Play.NewFolder(), answers));
         Assert.Contains("CastleTitle: Arena 2", screens[1]);
         Assert.Contains("CastleCellTrophy: 400+", screens[1]);
         Assert.Contains("ArenaRibbon: Arena 2", screens[1]);
@@ -34,7 +33,7 @@ public class MenuTests
     [Fact]
     public void TheIslandOpensTheCastleViewWithTheArenaItsTrophiesAndItsUnlockCards()
     {
-        var screen = Screens(Play.Host("wait 10;tap Island;wait 1;screen", Play.NewFolder()))[1];
+        var screen = Play.Screens(Play.Host("wait 10;tap Island;wait 1;screen", Play.NewFolder()))[1];
         Assert.Contains("CastleTitle: Arena 1", screen);
         Assert.Contains("CastleCellTrophy: 0+", screen);
         Assert.Equal(10, screen.Split("DropShadownEnergyEnemyText").Length); // the nine cards of "1-2-4-5-6-8-11-17-22"
@@ -44,7 +43,7 @@ public class MenuTests
     [Fact]
     public void ClanSaysComingSoonAndADragOnAButtonIsNoTap()
     {
-        var screens = Screens(Play.Host("wait 10;drag Setting_Button 5 5;screen;tap Setting_Button;screen;tap SettingExit;tap Clan_Button;screen", Play.NewFolder()));
+        var screens = Play.Screens(Play.Host("wait 10;drag Setting_Button 5 5;screen;tap Setting_Button;screen;tap SettingExit;tap Clan_Button;screen", Play.NewFolder()));
         Assert.DoesNotContain("SettingTitle", screens[1]);
         Assert.Contains("SettingTitle: Settings", screens[2]);
         Assert.Contains("messagePopup: Coming soon!", screens[3]);
@@ -54,7 +53,7 @@ public class MenuTests
     public void RanksShowTheGlobalAndTheCountryListAndTappingAPlayerShowsTheirProfile()
     {
         var output = Play.Host("wait 10;tap Rank_Button;wait 1;screen;tap LocalButton;wait 1;screen;tap RankPlayer(Clone);wait 1;screen", Play.NewFolder());
-        var screens = Screens(output);
+        var screens = Play.Screens(output);
         Assert.Contains("NameText: Aria", screens[1]);
         Assert.Contains("GetRankPlayerLocal {\"page\":0,\"country\":\"US\"}", output);
         Assert.Contains("NameText: Player", screens[2]);
@@ -69,7 +68,7 @@ public class MenuTests
     public void TheLanguagePopupSetsTheLanguageAndCloses()
     {
         var data = Play.NewFolder();
-        var screens = Screens(Play.Host("wait 10;tap Setting_Button;tap LanguageButton;screen;tap ItemLanguage(Clone);tap LanguageClose;wait 1;screen", data));
+        var screens = Play.Screens(Play.Host("wait 10;tap Setting_Button;tap LanguageButton;screen;tap ItemLanguage(Clone);tap LanguageClose;wait 1;screen", data));
         Assert.Contains("Name: English", screens[1]);
         Assert.DoesNotContain("LanguageTitle", screens[2]);
         Assert.Contains("\"Language\": 1", File.ReadAllText(Path.Combine(data, "playerprefs.json")));
@@ -106,9 +105,9 @@ public class MenuTests
     public void MusicAndEffectsTurnedOffStayOffOnTheNextStart()
     {
         var data = Play.NewFolder();
-        var first = Screens(Play.Host("wait 10;tap Setting_Button;screen;tap bgmButton;tap soundEffectButton", data))[1];
+        var first = Play.Screens(Play.Host("wait 10;tap Setting_Button;screen;tap bgmButton;tap soundEffectButton", data))[1];
         Assert.DoesNotContain(": Off", first);
-        var second = Screens(Play.Host("wait 10;tap Setting_Button;screen", data))[1];
+        var second = Play.Screens(Play.Host("wait 10;tap Setting_Button;screen", data))[1];
         Assert.Contains("bgmOff: Off", second);
         Assert.Contains("soundEffectOff: Off", second);
     }

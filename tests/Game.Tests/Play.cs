@@ -35,6 +35,9 @@ static class Play
         return output + error.Result;
     }
 
+    /// <summary>What each `screen` command printed: [0] is what came before the first one.</summary>
+    public static string[] Screens(string output) => output.Split("> scene:");
+
     /// <summary>A copy of the shipped answers with the login answer changed.</summary>
     public static string AnswersWithLogin(Action<JsonNode> change)
     {

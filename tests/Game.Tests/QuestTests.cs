@@ -6,7 +6,6 @@ using Xunit;
 /// <summary>The quests as a player runs them from the menu's Quest button, and the rules of their progress.</summary>
 public class QuestTests
 {
-    static string[] Screens(string output) => output.Split("> scene:");
 
     [Fact]
     public void OpeningAChestAdvancesTheOpenChestQuestsNotYetFullAndShowsTheNoticeAndTheBadge()
@@ -20,7 +19,7 @@ public class QuestTests
         File.WriteAllText(Path.Combine(answers, "LogEventRequest_UpdateQuestById.json"),
             "{\"scriptData\":{\"quest\":" + Quest(22, "DAILY", "OPEN_CHESTS", 2, 2).ToJsonString() + ",\"id\":22}}");
         var output = Play.Host("wait 10;tap Slot0;wait 1;screen;tap OpenChestExit;wait 3;tap Quest_Button;screen", Play.NewFolder(), answers);
-        var screens = Screens(output);
+        var screens = Play.Screens(output);
         Assert.Contains("UpdateQuestById {\"id\":22,\"value\":1}", output);
         Assert.DoesNotContain("\"id\":21,", output);
         Assert.Contains("QuestNoticeTitle: Open 2 chests\n>   text: QuestNoticeProgress: 2/2\n>   text: QuestNoticeComplete: Complete!", screens[1]);
@@ -34,7 +33,7 @@ public class QuestTests
     {
         // the shipped answers: quest 11 gives way to "Open 3 chests" for 10 gems; claiming quest 14 brings 100 coins
         var output = Play.Host("wait 10;tap Quest_Button;tap ReplaceButton;tap ReplaceYes;wait 2;screen;tap RewardButton;wait 2;screen", Play.NewFolder());
-        var screens = Screens(output);
+        var screens = Play.Screens(output);
         Assert.Contains("ReplaceQuest {\"id\":11}", output);
         Assert.Contains("GemText: 50", screens[1]);
         Assert.Contains("Title: Open 3 chests\n>   text: Progress: 0/3", screens[1]);

@@ -10,7 +10,6 @@ using Xunit;
 /// <summary>The shop as a player runs it from the menu: its sections, buying with coins and gems, store purchases; and its rules.</summary>
 public class ShopTests
 {
-    static string[] Screens(string output) => output.Split("> scene:");
 
     /// <summary>The start run in this process up to the Menu, on the shipped answers.</summary>
     static void StartToMenu()
@@ -38,7 +37,7 @@ public class ShopTests
         var answers = Play.AnswersWith("LogEventRequest_ShopBuyChest.json", "{\"error\":{\"error\":101}}");
         var output = Play.Host("wait 10;tap Shop_Button;wait 1;screen;tap CoinItem(Clone);screen;tap CoinPopupBuy;wait 3;screen;" +
             "tap CardItem(Clone);tap CardPopupBuy;wait 3;tap CardPopupExit;tap ChestItem(Clone);tap ChestPopupBuy;wait 3;screen", Play.NewFolder(), answers);
-        var screens = Screens(output);
+        var screens = Play.Screens(output);
         // USER_CHURN order of the remote config: offerCards#offerCompo#packGem#vip#oneTime#packChest#packCard#packCoin
         var at = new[] { "OfferCardDescription", "OfferDescription", "GemsTitle", "VipDescription", "OneTimeDescription", "ChestsTitle", "CardsTitle", "CoinsTitle" }
             .Select(mark => screens[1].IndexOf(mark)).ToArray();
@@ -57,7 +56,7 @@ public class ShopTests
     public void FromThePlusAGemPackGoesToTheStoreUnpaidAndAChestBoughtWithGemsOpens()
     {
         var output = Play.Host("wait 10;tap AddGem;wait 1;tap GemItem(Clone);wait 1;screen;tap ChestItem(Clone);tap ChestPopupBuy;wait 3;screen", Play.NewFolder());
-        var screens = Screens(output);
+        var screens = Play.Screens(output);
         Assert.Contains("GemsTitle: Gems", screens[1]);
         Assert.Contains("[IAP] purchase br_gem_1: failed (unpaid)", output);
         Assert.DoesNotContain("UpdateIAPResult", output);

@@ -6,7 +6,6 @@ using Xunit;
 /// <summary>The tutorial a new player runs from the start (steps 0 to 17), and where a later start resumes it.</summary>
 public class TutorialTests
 {
-    static string[] Screens(string output) => output.Split("> scene:");
 
     static JsonArray Cards(params (int id, int level, int number)[] cards) =>
         new JsonArray(cards.Select(c => (JsonNode)JsonNode.Parse($"{{\"id\":{c.id},\"level\":{c.level},\"number\":{c.number}}}")).ToArray());
@@ -60,7 +59,7 @@ public class TutorialTests
         var data = Play.NewFolder();
         var answers = Answers(0);
         var output = Play.Host(Battle + string.Concat(Enumerable.Repeat(Attack, 12)) + ";screen;" + Menu, data, answers);
-        var s = Screens(output);
+        var s = Play.Screens(output);
         Assert.Contains("[Scene] Gameplay", s[0]);
         Assert.Contains("tutorial_start", s[0]);
         Assert.Contains("TutorialStepDragCard1Text: Drag the card", s[1]);                 // 3: the first card
@@ -107,7 +106,7 @@ public class TutorialTests
     [InlineData(15, "> scene: Menu", "NameTitle: Choose your name")]
     public void AStartResumesTheTutorialWhereTheProfileLeftIt(int reached, string scene, string shown)
     {
-        var screen = Screens(Play.Host("wait 10;screen", Play.NewFolder(), Answers(reached)))[1];
+        var screen = Play.Screens(Play.Host("wait 10;screen", Play.NewFolder(), Answers(reached)))[1];
         Assert.StartsWith(scene.Substring("> scene:".Length), screen);
         Assert.Contains(shown, screen);
     }
@@ -115,7 +114,7 @@ public class TutorialTests
     [Fact]
     public void AStartAfterTheTutorialBattleResumesAtTheRewardChest()
     {
-        var screen = Screens(Play.Host("wait 10;screen", Play.NewFolder(), Answers(6)))[1];
+        var screen = Play.Screens(Play.Host("wait 10;screen", Play.NewFolder(), Answers(6)))[1];
         Assert.StartsWith(" Menu", screen);
         Assert.Contains("TutorialStepUnlockChestText", screen);
         Assert.Contains("Slot0Arena: Arena 1", screen);
@@ -125,7 +124,7 @@ public class TutorialTests
     public void AProfileThatFinishedTheTutorialOpensTheMenuAndMarksItComplete()
     {
         var data = Play.NewFolder();
-        var screen = Screens(Play.Host("wait 10;screen", data, Answers(17)))[1];
+        var screen = Play.Screens(Play.Host("wait 10;screen", data, Answers(17)))[1];
         Assert.StartsWith(" Menu", screen);
         Assert.DoesNotContain("TutorialStep", screen);
         Assert.DoesNotContain("NameTitle", screen);
