@@ -31,7 +31,8 @@ static class Program
                     case "tap": Tap(rest); break;
                     case "drag": Drag(rest); break;
                     case "type": Type(rest); break;
-                    default: Console.WriteLine($"> unknown command '{words[0]}' (tap, drag, type, wait, screen, quit)"); break;
+                    case "pause": Pause(float.Parse(rest, CultureInfo.InvariantCulture)); break;
+                    default: Console.WriteLine($"> unknown command '{words[0]}' (tap, drag, type, pause, wait, screen, quit)"); break;
                 }
             }
             catch (Exception e) { Console.WriteLine("> " + e.Message); }
@@ -47,6 +48,16 @@ static class Program
         var roots = Runtime.Roots().ToList();
         foreach (var root in roots) root.BroadcastMessage("OnApplicationQuit");
         foreach (var root in roots) UnityEngine.Object.DestroyImmediate(root);
+    }
+
+    /// <summary>The app in the background for that many real seconds: OnApplicationPause(true) to every object, no
+    /// frames, then OnApplicationPause(false).</summary>
+    static void Pause(float seconds)
+    {
+        foreach (var root in Runtime.Roots().ToList()) root.BroadcastMessage("OnApplicationPause", true);
+        System.Threading.Thread.Sleep(TimeSpan.FromSeconds(seconds));
+        foreach (var root in Runtime.Roots().ToList()) root.BroadcastMessage("OnApplicationPause", false);
+        EngineLoop.RunFor(0.5f);
     }
 
     static GameObject Named(string name) =>

@@ -1,7 +1,7 @@
 // Stand-in for GameSparks real-time (GameSparks.RT: GameSparksRT, RTData, RTPacket; and the
-// GameSparksRTUnity component). No socket: each packet the player sends is printed and, while the
-// session is connected, handed back to the OnPacket listener on the next frame, as the server would
-// relay it, with Sender = the player's own peer id.
+// GameSparksRTUnity component). No socket: each packet the player sends is printed and handed on the
+// next frame to the battle server stand-in (RTServer.cs), whose packets reach the OnPacket listener a
+// frame later, printed, while the session is connected.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -95,9 +95,11 @@ public class GameSparksRTUnity : MonoBehaviour
     private Action<bool> onReady;
     private Action<RTPacket> onPacket;
     private List<int> otherPeers = new List<int>();
+    private List<string> players = new List<string>();
     private int ownPeerId = 1;
     private bool connected;
     private int session;
+    private RTServer server;
 
     // The session component; made (kept across scenes) on first use.
     public static GameSparksRTUnity Instance
@@ -136,12 +138,14 @@ public class GameSparksRTUnity : MonoBehaviour
         this.onReady = onReady;
         this.onPacket = onPacket;
         otherPeers.Clear();
+        players.Clear();
         ownPeerId = 1;
         bool ownFound = false;
-        foreach (var participant in message.Participants)
+        foreach (var participant in message.Participants.OrderBy(p => p.PeerId))
         {
             if (participant.PeerId == null)
                 continue;
+            players.Add(participant.Id);
             if (!ownFound && participant.Id == GS.UserId)
             {
                 ownPeerId = participant.PeerId.Value;
@@ -155,12 +159,20 @@ public class GameSparksRTUnity : MonoBehaviour
         return this;
     }
 
-    // Opens the session; on the next frame each other participant connects, then the session is ready.
+    // Opens the session with the battle server (RTServer); on the next frame each other participant
+    // connects, then the session is ready.
     public void Connect()
     {
         connected = true;
         int current = ++session;
         Console.WriteLine("[GameSparksRT] Connect peer " + ownPeerId);
+        server = new RTServer(new List<string>(players), GS.UserId, packet => AnswerPlatform.Post(() =>
+        {
+            if (session != current || !connected)
+                return;
+            Console.WriteLine("[GameSparksRT] packet op " + packet.OpCode + " " + packet.Data);
+            onPacket?.Invoke(packet);
+        }));
         AnswerPlatform.Post(() =>
         {
             if (session != current)
@@ -168,7 +180,9 @@ public class GameSparksRTUnity : MonoBehaviour
             foreach (int peer in otherPeers)
                 onPlayerConnect?.Invoke(peer);
             onReady?.Invoke(true);
+            server.Connected();
         });
+        StartCoroutine(server.Run(() => session == current));
     }
 
     public void Disconnect()
@@ -176,6 +190,18 @@ public class GameSparksRTUnity : MonoBehaviour
         Console.WriteLine("[GameSparksRT] Disconnect");
         connected = false;
         session++;
+        server = null;
+    }
+
+    // The app in the background loses the connection; back in front, it connects again.
+    void OnApplicationPause(bool pause)
+    {
+        if (server == null || connected != pause)
+            return;
+        connected = !pause;
+        Console.WriteLine("[GameSparksRT] " + (pause ? "connection lost" : "connected again"));
+        if (!pause)
+            server.Reconnected();
     }
 
     public void SendData(int opCode, GameSparksRT.DeliveryIntent intent, RTData data, int[] targetPlayers)
@@ -185,11 +211,11 @@ public class GameSparksRTUnity : MonoBehaviour
         if (!connected)
             return;
         int current = session;
-        var packet = new RTPacket(opCode, ownPeerId, data.Copy());
+        var copy = data.Copy();
         AnswerPlatform.Post(() =>
         {
             if (session == current)
-                onPacket?.Invoke(packet);
+                server.Receive(GS.UserId, opCode, copy);
         });
     }
 }

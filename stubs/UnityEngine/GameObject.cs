@@ -84,7 +84,7 @@ namespace UnityEngine
             foreach (var c in components.ToArray()) Runtime.CallMessage(c, methodName, value);
         }
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null);
-        public void BroadcastMessage(string methodName) { foreach (var g in Runtime.Descendants(this, false)) g.SendMessage(methodName); }
+        public void BroadcastMessage(string methodName, object value = null) { foreach (var g in Runtime.Descendants(this, false)) g.SendMessage(methodName, value); }
 
         public static GameObject Find(string name)
         {

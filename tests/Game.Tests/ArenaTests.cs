@@ -2,7 +2,8 @@ using System.IO;
 using System.Text.Json.Nodes;
 using Xunit;
 
-/// <summary>The arena from the Menu's Arena button: the search, its give-up and cancel, the full-slot warning, a bot battle.</summary>
+/// <summary>The arena from the Menu's Arena button: the search, its give-up and cancel, the full-slot warning, a bot battle,
+/// real-time battles through the battle server stand-in.</summary>
 public class ArenaTests
 {
     // What the server sends when no opponent is found: one bot, level 1, with its deck as a JSON string.
@@ -31,6 +32,101 @@ public class ArenaTests
         Assert.Contains("TrophyReward: -28", screens[1]);
         Assert.Contains(" Menu", screens[2]);
         Assert.Contains("ArenaPoint: 152", screens[2]);
+    }
+
+    const string Own = "5f3a9c0e1b2d4e6f80a1b2c3", Rival = "6a1b2c3d4e5f60718293a4b5";
+
+    // What the server sends when an opponent is found: both participants (peer 1 is the player) with their assets and decks.
+    const string RealMatch = """
+        {"scriptData": {}, "messages": [{"@class": ".MatchFoundMessage", "participants": [
+          {"id": "5f3a9c0e1b2d4e6f80a1b2c3", "displayName": "Player", "peerId": 1, "scriptData": {"userAssets": {"trophies": 180},
+            "battleDeck": {"currentDeck": 0, "deck": [{"deck": [{"id": 1, "level": 2, "number": 7}, {"id": 2, "level": 2, "number": 5}]}]}}},
+          {"id": "6a1b2c3d4e5f60718293a4b5", "displayName": "Rival", "peerId": 2, "scriptData": {"userAssets": {"trophies": 210},
+            "battleDeck": {"currentDeck": 0, "deck": [{"deck": [{"id": 8, "level": 1, "number": 1}]}]}}}]}]}
+        """;
+
+    // The session as the battle server runs it: the rival's client is ready at once with a level-3 tower and plays a
+    // Knight (660 health) at 12 s; the packets in `extra`; the server's result (a win of 30 trophies) at 30 s.
+    static string Session(string extra = "", bool rivalReady = true) => Play.AnswersWith("RTSession.json", """
+        {"packets": [READY
+          {"after": 12, "from": "opponent", "opCode": 2, "data": {"1": 8, "2": 1, "3": 660, "4": [-8.0, -1.0, 0.0], "5": 1, "6": "6a1b2c3d4e5f60718293a4b5", "7": 1}},
+          EXTRA
+          {"after": 30, "opCode": 7, "data": {"1": "1%3A0", "2": "{\"result\":{\"battleWin\":{\"userId\":1001,\"trophies\":30,\"crowns\":1,\"exp\":20,\"coins\":25,\"highestTrophies\":240,\"threeCrownWins\":2,\"wins\":7,\"chest\":null}}}"}}]}
+        """.Replace("READY", rivalReady ? """{"after": 0, "from": "opponent", "opCode": 1, "data": {"1": 3, "2": 2400}},""" : "").Replace("EXTRA", extra));
+
+    static string RealTime(string commands, string answers)
+    {
+        File.WriteAllText(Path.Combine(answers, "MatchmakingRequest.json"), RealMatch);
+        return Play.Host("wait 10;tap Arena_Button;wait 5;" + commands, Play.NewFolder(), answers);
+    }
+
+    [Fact]
+    public void AnOpponentFoundStartsARealTimeBattleWhereEachStepComesBackFromTheServer()
+    {
+        // and a Shadow its Knight summons at 14 s
+        var output = RealTime("drag Card0 -6 0;wait 3;screen;wait 8;screen;wait 20;screen;tap ResultOkButton;wait 3;screen", Session(
+            """{"after": 14, "from": "opponent", "opCode": 5, "data": {"1": 400, "2": 24, "3": 1, "4": [-8.0, -1.0, 0.0], "5": 150, "6": "6a1b2c3d4e5f60718293a4b5"}},"""));
+        var screens = Play.Screens(output);
+        Assert.Contains("arena_match_success", output);
+        // ready -> both connected -> the tower levels from the server
+        Assert.Contains("SendData op 1 RELIABLE to [0] {1:2,2:2200}", output);
+        Assert.Contains($"packet op 11 {{1:\"{Own}\"}}", output);
+        Assert.Contains($"packet op 14 {{1:2,2:100,3:\"{Own}\",4:3,5:200,6:\"{Rival}\"", output);
+        Assert.Contains("EnemyUIName: Rival", screens[1]);
+        Assert.Contains("EnemyUILevel: 3", screens[1]);
+        // the card goes out and spawns only when the server hands it back with its genID
+        Assert.Matches($"SendData op 2 RELIABLE to \\[0\\] \\{{1:1,2:2,3:\\d+,.*6:\"{Own}\",7:\\d\\}}[\\s\\S]*?packet op 2 \\{{1:\"{Own}\",2:300,3:1,4:2,", output);
+        Assert.Contains("Label: Swordsman", screens[1]);
+        // the rival's Knight comes from the server, and the health it has left after a hit is the server's count
+        Assert.Contains("Label: Knight", screens[2]);
+        Assert.Contains($"packet op 5 {{1:400,2:500,3:24,4:1,5:(-8,-1,0),6:\"{Rival}\"}}", output);
+        Assert.Contains("Label: Shadow", screens[2]);
+        Assert.Matches("packet op 4 \\{1:400,2:55,3:0,4:\\([^)]*\\),5:605\\}", output);
+        Assert.Matches("packet op 3 \\{1:\"" + Own + "\",2:100,", output);
+        // the ping's echo and the time sync
+        Assert.Matches("packet op 9 \\{1:(\\d+\\.?\\d*)\\}[\\s\\S]*?SendData op 9 RELIABLE to \\[0\\] \\{1:\\1\\}", output);
+        Assert.Matches("packet op 10 \\{1:\\d", output);
+        // the result comes in BATTLE_RESULT, and its trophies reach the menu
+        Assert.Contains("TrophyReward: 30", screens[3]);
+        Assert.Contains("[GameSparksRT] Disconnect", output);
+        Assert.Contains(" Menu", screens[4]);
+        Assert.Contains("ArenaPoint: 210", screens[4]);
+    }
+
+    [Fact]
+    public void AnEmoteIsShownWhenTheServerRelaysIt()
+    {
+        var output = RealTime("tap ChatButton;tap Emote2;wait 1;screen", Session());
+        Assert.Matches($"SendData op 8 RELIABLE to \\[0\\] \\{{1:1,2:2\\}}[\\s\\S]*?packet op 8 \\{{1:1,2:2,3:\"{Own}\"\\}}", output);
+        Assert.Contains("BubbleText: ", Play.Screens(output)[1]);
+    }
+
+    [Fact]
+    public void AfterThePauseTheServerSyncsAndWhenTheRivalLeavesThePlayerReportsItsUnits()
+    {
+        var output = RealTime("drag Card0 -6 0;wait 3;screen;pause 3;screen;wait 14;screen",
+            Session("""{"after": 20, "opCode": 12, "data": {"1": "6a1b2c3d4e5f60718293a4b5"}},"""));
+        var screens = Play.Screens(output);
+        Assert.Contains("[GameSparksRT] connection lost", output);
+        // back in front: connected again, the server's state of towers and units, and the battle clock caught up
+        Assert.Matches($"packet op 15 \\{{2:1,3:100,4:2200,5:200,6:2400,7:1,8:300,9:1,10:2,11:\\d+,12:\\([^)]*\\),13:\"{Own}\"\\}}", output);
+        Assert.Contains("arena_reconnect", output);
+        int Clock(string screen) { var m = System.Text.RegularExpressions.Regex.Match(screen, @"TimeBattle: (\d):(\d\d)"); return int.Parse(m.Groups[1].Value) * 60 + int.Parse(m.Groups[2].Value); }
+        Assert.InRange(Clock(screens[1]) - Clock(screens[2]), 3, 4);
+        // the rival leaves: the player's program now reports the rival's units' attacks under the rival's id
+        Assert.Contains($"packet op 12 {{1:\"{Rival}\"}}", output);
+        var afterLeave = output.Substring(output.IndexOf("packet op 12"));
+        Assert.Matches($"SendData op 3 RELIABLE to \\[0\\] \\{{1:(200|400),.*4:\"{Rival}\"\\}}", afterLeave);
+    }
+
+    [Fact]
+    public void ARivalWhoNeverGetsReadyEndsTheBattleAfterFifteenSeconds()
+    {
+        var output = RealTime("wait 16;screen;tap buttonYes;wait 3;screen", Session(rivalReady: false));
+        var screens = Play.Screens(output);
+        Assert.DoesNotContain("packet op 14", output);
+        Assert.Contains("messagePopup: Your opponent left the battle.", screens[1]);
+        Assert.Contains(" Menu", screens[2]);
     }
 
     [Fact]

@@ -339,6 +339,36 @@ public class BattleRuleTests : IClassFixture<LiveBattle>
         }
     }
 
+    [Fact]
+    public void TheBotScoresItsSlotsByItsTargetsClassAndPlaysTheBest()
+    {
+        // Swordsman (fight), Archer (range), Knight (tank): the tower row scores the tank best, the fight row the fighter
+        var slots = new[] { 1, 2, 8 }.Select(id => new SlotDeckBot { characterId = id, characterLevel = 1 }).ToList();
+        Gui.PointOfMaxtrix(Gui.GetTower.transform, slots);
+        Assert.Equal(new float[] { 3, 2, 5 }, slots.Select(s => s.point));
+        var swordsman = LiveBattle.Spawn(1, 1, -6, true);
+        Gui.PointOfMaxtrix(swordsman[0].transform, slots);
+        Assert.Equal(new float[] { 4, 3, 3 }, slots.Select(s => s.point));
+        LiveBattle.Remove(swordsman);
+        // the plan, with only the tower to aim at and energy for every card, plays the Knight first
+        var before = LiveBattle.Units().ToList();
+        Game.EnergyEnemy.CurrentEnergy = 10;
+        Gui.CurrentTargetOfGod = Gui.GetTower.transform;
+        Game.IsPauseGamePlan = false;
+        try
+        {
+            Game.StartGamePlan(slots);
+            EngineLoop.RunFor(0.8f);
+            Assert.Equal(8, (int)LiveBattle.Units().Except(before).First(c => c.Data.KindOfEnemy == KindOfEnemy.Enemy).Data.IdEnemy);
+        }
+        finally
+        {
+            Game.IsPauseGamePlan = true;
+            MEC.Timing.KillCoroutines(StaticDatagame.GetTagGamePlan());
+            LiveBattle.Remove(LiveBattle.Units().Except(before));
+        }
+    }
+
     static BaseSpell HandMadeSpell(int id, Type kind)
     {
         var go = new GameObject("Spell" + id);
