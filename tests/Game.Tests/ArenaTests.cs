@@ -150,6 +150,18 @@ public class ArenaTests
     }
 
     [Fact]
+    public void AtTheTrophyLimitThePlayerIsWarnedAndOkStillSearches()
+    {
+        var answers = Play.AnswersWithLogin(login => login["userAssets"]["trophies"] = 1600);
+        var output = Play.Host("wait 10;tap Arena_Button;screen;tap buttonYes;wait 1;screen", Play.NewFolder(), answers);
+        var screens = Play.Screens(output);
+        Assert.Contains("titlePopupText: Trophy Limit Reached", screens[1]);
+        Assert.DoesNotContain("searchText", screens[1]);
+        Assert.Contains("searchText: <size=28>Searching for opponent", screens[2]);
+        Assert.Contains("\"skill\":1600}", output);
+    }
+
+    [Fact]
     public void FullChestSlotsWarnOnceBeforeTheSearch()
     {
         var answers = Play.AnswersWithLogin(login =>
