@@ -44,7 +44,7 @@ namespace GameSparks.RT
         private readonly List<string> players;
         private readonly string own;
         private readonly Action<RTPacket> deliver;
-        private readonly Dictionary<string, (int level, int health)> ready = new Dictionary<string, (int, int)>();
+        private readonly Dictionary<string, int> levels = new Dictionary<string, int>();
         private readonly SortedDictionary<int, Unit> units = new SortedDictionary<int, Unit>();
         private int lastGenId = 200;
 
@@ -93,13 +93,12 @@ namespace GameSparks.RT
             switch (opCode)
             {
                 case 1:
-                    ready[sender] = (d.GetInt(1) ?? 1, d.GetInt(2) ?? 0);
-                    int tower = (players.IndexOf(sender) + 1) * 100;
-                    units[tower] = new Unit { health = ready[sender].health, userId = sender };
-                    if (players.All(ready.ContainsKey))
+                    levels[sender] = d.GetInt(1) ?? 1;
+                    units[(players.IndexOf(sender) + 1) * 100] = new Unit { health = d.GetInt(2) ?? 0, userId = sender };
+                    if (players.All(levels.ContainsKey))
                     {
-                        Send(14, new RTData().SetInt(1, ready[players[0]].level).SetInt(2, 100).SetString(3, players[0])
-                            .SetInt(4, ready[players[1]].level).SetInt(5, 200).SetString(6, players[1]).SetDouble(7, Now + 500));
+                        Send(14, new RTData().SetInt(1, levels[players[0]]).SetInt(2, 100).SetString(3, players[0])
+                            .SetInt(4, levels[players[1]]).SetInt(5, 200).SetString(6, players[1]).SetDouble(7, Now + 500));
                     }
                     break;
                 case 2:
@@ -146,31 +145,30 @@ namespace GameSparks.RT
         // The session's own course: the scripted packets of RTSession.json and the ping every 5 s.
         internal IEnumerator Run(Func<bool> live)
         {
-            var script = ReadScript();
+            var script = new Queue<JObject>(ReadScript());
             float elapsed = 0, nextPing = 5;
-            foreach (JObject entry in script)
+            while (live())
             {
-                float at = (float?)entry["after"] ?? 0;
-                while (elapsed < at)
+                float? entryAt = script.Count > 0 ? (float?)script.Peek()["after"] ?? 0 : (float?)null;
+                float next = Math.Min(entryAt ?? nextPing, nextPing);
+                if (next > elapsed)
                 {
-                    float step = Math.Min(at, nextPing) - elapsed;
-                    yield return new WaitForSeconds(step);
-                    elapsed += step;
+                    yield return new WaitForSeconds(next - elapsed);
+                    elapsed = next;
                     if (!live()) yield break;
-                    if (elapsed >= nextPing) { Send(9, new RTData().SetDouble(1, Now)); nextPing += 5; }
                 }
+                if (nextPing <= elapsed)
+                {
+                    Send(9, new RTData().SetDouble(1, Now));
+                    nextPing += 5;
+                    continue;
+                }
+                var entry = script.Dequeue();
                 var data = ToData(entry["data"] as JObject);
                 if ((string)entry["from"] == "opponent")
                     Receive(players.FirstOrDefault(p => p != own), (int)entry["opCode"], data);
                 else
                     Send((int)entry["opCode"], data);
-            }
-            while (live())
-            {
-                yield return new WaitForSeconds(nextPing - elapsed);
-                elapsed = nextPing;
-                nextPing += 5;
-                if (live()) Send(9, new RTData().SetDouble(1, Now));
             }
         }
 
