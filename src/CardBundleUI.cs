@@ -13,7 +13,7 @@ public class CardBundleUI : MonoBehaviour, IShopBundle
         titleTxT.text = bundle.name;
         foreach (ShopCard shopCard in ((PackCard)bundle).shopCards)
         {
-            string name = Singleton<Gamemanager>.Instance.Enemydata.TryGetValue(shopCard.characterId, out var data) ? data.Name : shopCard.characterId.ToString();
+            string name = Singleton<Gamemanager>.Instance.Enemydata[shopCard.characterId].Name;
             Instantiate(itemPrefab, root, false).Init(shopCard, $"{name} x{shopCard.amount}", $"{shopCard.price} {shopCard.shopUnit}");
         }
     }

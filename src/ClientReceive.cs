@@ -579,7 +579,8 @@ public class ClientReceive
         LoadingController.Instance.ActiveLockScene(false);
         string data = response.ScriptData.JSON;
 
-        // Like BuyCoinResponse, the pre-purchase balance is what gets saved here.
+        // Unlike BuyCoinResponse, which then saves the balance after the purchase, only the balance in
+        // currencyBefore is saved here.
         int coin = JSON.Parse(data)["currencyBefore"]["coin"].AsInt;
         int gem = JSON.Parse(data)["currencyBefore"]["gem"].AsInt;
 

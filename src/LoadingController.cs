@@ -123,14 +123,12 @@ public class LoadingController : Singleton<LoadingController>
     }
 
     /// <summary>
-    /// Reads the static game data from url (a file:// url or a local path; there is no network),
-    /// stores it as data0.dat with the branch and version it belongs to, and reads it.
+    /// Downloads the static game data from url, stores it as data0.dat with the branch and version it belongs to, and reads it.
     /// </summary>
     public void DownloadData(long size, string url)
     {
         BeCastleAnalytics.LogDownloadStart((int)size);
-        string source = Uri.TryCreate(url, UriKind.Absolute, out _) ? url : Path.GetFullPath(url);
-        ObservableWWW.Get(source).Subscribe(text =>
+        ObservableWWW.Get(url).Subscribe(text =>
         {
             Config.data = text;
             UltiGenerics.SavePersident(DataFileName, Config.data);

@@ -4,6 +4,7 @@ using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using ELRERIA.Firebase;
+using ELRERIA.Firebase.Infrastructure;
 
 
 /// <summary>

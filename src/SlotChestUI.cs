@@ -74,7 +74,7 @@ public class SlotChestUI : SlotChest
         if (SkipTaskOnClickMethod) return;
         // A touch that moved more than 1 world unit on either axis since it began counts as a
         // drag. It is ignored, and the click sound is skipped.
-        if (CheckingTouch && TempGesture != null && (Math.Abs(TempGesture.GetTouchToWorldPoint().x - PositionOnTouch.x) > 1 || Math.Abs(TempGesture.GetTouchToWorldPoint().y - PositionOnTouch.y) > 1))
+        if (CheckingTouch && TempGesture != null && (Math.Abs(TempGesture.GetTouchToWorldPoint(100).x - PositionOnTouch.x) > 1 || Math.Abs(TempGesture.GetTouchToWorldPoint(100).y - PositionOnTouch.y) > 1))
         {
             IsSkipPlaySound = true;
             return;

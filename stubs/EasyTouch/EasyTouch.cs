@@ -12,7 +12,6 @@ namespace HedgehogTeam.EasyTouch
         public bool isOverGui;
         /// <summary>Where the finger is, in world units.</summary>
         public Vector3 position;
-        public Vector3 GetTouchToWorldPoint() => position;
         public Vector3 GetTouchToWorldPoint(float z) => new Vector3(position.x, position.y, z);
     }
 
