@@ -100,6 +100,27 @@ public class MenuTests
         Assert.Contains("UpdateDisplayName {\"displayName\":\"Red Fox_2:x-y\"}", sent.ToString());
     }
 
+    // the rate panel opens in the arena with id 2 after three wins in a row; the stars' index (0-4) is the rating
+    [Fact]
+    public void TheRatePanelTakesAStarAndAHighRatingOpensTheStoreALowOneTheFeedback()
+    {
+        var answers = Play.AnswersWithLogin(login => { login["userAssets"]["currentArena"] = 1; login["userAssets"]["trophies"] = 450; });
+        string Rate(string star, string data)
+        {
+            File.WriteAllText(Path.Combine(data, "playerprefs.json"), "{\"count_battle_win_continous\": 3}");
+            return Play.Host($"wait 10;tap {star};tap RateButton;wait 1;screen", data, answers);
+        }
+        var data = Play.NewFolder();
+        var high = Rate("Star3", data);
+        Assert.Contains("review_rate arena_code=ARENA_1 user_id=1001 rate_value=3", high);
+        Assert.Contains("[Application] OpenURL http://play.google.com/store/apps/details", high);
+        Assert.Contains("\"StateRateGame\": 2", File.ReadAllText(Path.Combine(data, "playerprefs.json")));
+        var low = Rate("Star1", Play.NewFolder());
+        Assert.Contains("rate_value=1", low);
+        Assert.DoesNotContain("OpenURL", low);
+        Assert.Contains("titlePopupText: Feedback", Play.Screens(low)[1]);
+    }
+
     // the sound settings are saved in SoundManager.OnDisable, on quit
     [Fact]
     public void MusicAndEffectsTurnedOffStayOffOnTheNextStart()
