@@ -73,9 +73,10 @@ public class BattleTests
     }
 
     [Fact]
-    public void QuitFromThePauseEndsTheBattleAndGoesBackToTheMenu()
+    public void TheMusicSwitchOfThePauseIsLoggedAndQuitEndsTheBattleAndGoesBackToTheMenu()
     {
-        var output = Play.Host(ToBattle + "tap PauseButton;tap QuitButton;wait 3;screen", Play.NewFolder(), MapLevel1());
+        var output = Play.Host(ToBattle + "tap PauseButton;tap MusicButton;tap QuitButton;wait 3;screen", Play.NewFolder(), MapLevel1());
+        Assert.Contains("campaign_music_off arena_code=ARENA_0 user_id=1001", output);
         Assert.Contains("campaign_battle_quit", output);
         Assert.StartsWith(" Menu", Play.Screens(output)[^1]);
     }

@@ -123,14 +123,18 @@ public class MenuTests
 
     // the sound settings are saved in SoundManager.OnDisable, on quit
     [Fact]
-    public void MusicAndEffectsTurnedOffStayOffOnTheNextStart()
+    public void MusicAndEffectsTurnedOffStayOffOnTheNextStartAndMusicTurnedOnThenPlays()
     {
         var data = Play.NewFolder();
         var first = Play.Screens(Play.Host("wait 10;tap Setting_Button;screen;tap bgmButton;tap soundEffectButton", data))[1];
         Assert.DoesNotContain(": Off", first);
-        var second = Play.Screens(Play.Host("wait 10;tap Setting_Button;screen", data))[1];
+        Assert.Contains("setting_music_off arena_code=ARENA_0 user_id=1001", first);
+        Assert.Contains("setting_sfx_off", first);
+        var second = Play.Screens(Play.Host("wait 10;tap Setting_Button;screen;tap bgmButton", data))[1];
         Assert.Contains("bgmOff: Off", second);
         Assert.Contains("soundEffectOff: Off", second);
+        Assert.Contains("[Audio] Menu_BGM_", second);
+        Assert.Contains("setting_music_on", second);
     }
 
     [Fact]
