@@ -545,7 +545,8 @@ public class ClientReceive
         UserDatabaseController.UpdateQuest(QUEST_TYPE.CARD_COLLECTION,process);
 
         UserDatabaseController.UpdateCard(id, number);
-        
+        ShopCard shopCard = UserDatabaseController.GetSortedShop().packCard.shopCards.Find(card => card.characterId == id);
+        Singleton<PopupImagniationController>.Instance.UpdatePrice($"{shopCard.price} {shopCard.shopUnit}", number, UserDatabaseController.GetCardNumberUpgrade(id));
     }
 
     public static void BuyCoinResponse(LogEventResponse response)

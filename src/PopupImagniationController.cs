@@ -582,7 +582,7 @@ public class PopupImagniationController : Singleton<PopupImagniationController>
           Singleton<Gamemanager>.Instance.RootCanvasPopup, () =>
           {
               ELRERIA.Firebase.BeCastleAnalytics.LogUpdateNewVersion(
-                UserDatabaseController.GetCurrentArena().code,
+                UserDatabaseController.GetCurrentArena()?.code,
                 UserDatabaseController.GetUserID(),
                 Application.version);
               Application.OpenURL("http://play.google.com/store/apps/details?id=com.ixvavex.battlerush");

@@ -4,7 +4,7 @@
 /// </summary>
 public class UserDatabase
 {
-    public User User;
+    public User User = new User();
     public UserAssets UserAssets;
     public UserDeck UserDeck;
     public UserChest UserChest = new UserChest();

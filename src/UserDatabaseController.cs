@@ -954,7 +954,7 @@ public class UserDatabaseController
     public static Arena GetCurrentArena()
     {
         // Indexes past the end give the last arena. A negative index throws, and the catch returns
-        // the first arena. An empty arena list still throws from inside the catch.
+        // the first arena, or null before any arena is stored.
         try
         {
             if (GetCurrentArenaCode() < Config.listArena.Count)
@@ -968,7 +968,7 @@ public class UserDatabaseController
         }
         catch (System.Exception e)
         {
-            return Config.listArena[0];
+            return Config.listArena.Count > 0 ? Config.listArena[0] : null;
         }
     }
 

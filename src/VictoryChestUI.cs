@@ -16,6 +16,7 @@ public class VictoryChestUI : SelectItemController
     public GameObject OpenObject;
 
     private Chest _chest;
+    private long _timeToNext;
 
     public void UpdateCurrentUnlock()
     {
@@ -23,11 +24,19 @@ public class VictoryChestUI : SelectItemController
         int crowns = (int)UserDatabaseController.GetCrown();
         CrownText.text = crowns + "/" + CrownsToOpen;
         TimeText.gameObject.SetActive(_chest == null);
+        CancelInvoke(nameof(UpdateTimeText));
         if (_chest == null)
         {
-            TimeText.text = Config.WaitTime(UserDatabaseController.GetTimeCrown());
+            _timeToNext = Config.ConvertTime(UserDatabaseController.GetTimeCrown());
+            InvokeRepeating(nameof(UpdateTimeText), 0f, 1);
         }
         OpenObject.SetActive(CanOpen());
+    }
+
+    private void UpdateTimeText()
+    {
+        TimeText.text = Config.SecondToDateTime((int)_timeToNext);
+        if (_timeToNext > 0) _timeToNext -= 1;
     }
 
     public override void TaskOnClick()

@@ -36,20 +36,22 @@ public class ShopTests
         // the shipped answers: 1000 coins for 60 gems (450/60 -> 1450/0), then a card for 10 coins; the server refuses the chest
         var answers = Play.AnswersWith("LogEventRequest_ShopBuyChest.json", "{\"error\":{\"error\":101}}");
         var output = Play.Host("wait 10;tap Shop_Button;wait 1;screen;tap CoinItem(Clone);screen;tap CoinPopupBuy;wait 3;screen;" +
-            "tap CardItem(Clone);tap CardPopupBuy;wait 3;tap CardPopupExit;tap ChestItem(Clone);tap ChestPopupBuy;wait 3;screen", Play.NewFolder(), answers);
+            "tap CardItem(Clone);tap CardPopupBuy;wait 3;screen;tap CardPopupExit;tap ChestItem(Clone);tap ChestPopupBuy;wait 3;screen", Play.NewFolder(), answers);
         var screens = Play.Screens(output);
         // USER_CHURN order of the remote config: offerCards#offerCompo#packGem#vip#oneTime#packChest#packCard#packCoin
         var at = new[] { "OfferCardDescription", "OfferDescription", "GemsTitle", "VipDescription", "OneTimeDescription", "ChestsTitle", "CardsTitle", "CoinsTitle" }
             .Select(mark => screens[1].IndexOf(mark)).ToArray();
         Assert.DoesNotContain(-1, at);
         Assert.Equal(at.OrderBy(i => i), at);
+        Assert.Contains("CardItemLabel: Musketeer x1 (5)", screens[1]);
         Assert.Contains("CoinPopupPrice: 60 gem", screens[2]);
         Assert.Contains("ShopBuyCoin {\"id\":1}", output);
         Assert.Contains("CoinText: 1450\n>   text: GemText: 0", screens[3]);
         Assert.Contains("ShopBuyCard {\"id\":1}", output);
+        Assert.Contains("CardPopupCount: 6/4", screens[4]);
         Assert.Contains("ShopBuyChest {\"id\":1}", output);
-        Assert.Contains("messagePopup: You do not have enough gems.", screens[4]);
-        Assert.Contains("CoinText: 1440\n>   text: GemText: 0", screens[4]);
+        Assert.Contains("messagePopup: You do not have enough gems.", screens[5]);
+        Assert.Contains("CoinText: 1440\n>   text: GemText: 0", screens[5]);
     }
 
     [Fact]

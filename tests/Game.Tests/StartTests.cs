@@ -22,11 +22,14 @@ public class StartTests
     }
 
     [Fact]
-    public void AnAppVersionNotActiveShowsTheUpdatePopupAndNeverOpensTheMenu()
+    public void AnAppVersionNotActiveShowsTheUpdatePopupWhoseButtonOpensTheStoreAndQuits()
     {
         var answers = Play.AnswersWithLogin(login => login["remote_config_2"]["VERSION_ACTIVE"] = "0.9.0");
-        var output = Play.Host("wait 10;screen", Play.NewFolder(), answers);
+        var output = Play.Host("wait 10;screen;tap buttonYes", Play.NewFolder(), answers);
         Assert.Contains("A new version of the game is out", output);
+        Assert.Contains("[Firebase] event update_game", output);
+        Assert.Contains("[Application] OpenURL http://play.google.com/store/apps/details", output);
+        Assert.Contains("[Application] Quit", output);
         Assert.DoesNotContain("[Scene] Menu", output);
         Assert.DoesNotContain("GetDownloadableRequest", output);
     }
