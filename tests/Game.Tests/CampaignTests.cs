@@ -1,4 +1,8 @@
+using System;
+using System.IO;
 using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 /// <summary>The campaign as a player runs it: chapters, the region map, a level, the preparation screen, Fight.</summary>
@@ -65,5 +69,24 @@ public class CampaignTests
         var screens = first.Split("> scene:");
         Assert.Contains("messagePopup: All chest slots are full, so this battle will not give you a chest.", screens[1]);
         Assert.StartsWith(" Gameplay", screens[2]);
+    }
+
+    [Fact]
+    public void EveryLevelTheMapOffersHasItsRowWithItsCastleLevelAndItsEnemyCards()
+    {
+        Play.NewWorld();
+        var game = new GameObject("Gamemanager").AddComponent<Gamemanager>();
+        PlayerPrefs.SetInt("tutorial_complete", 1);
+        Config.data = File.ReadAllText(Path.Combine(Play.Answers, "game-data.json"));
+        Config.ReadDatabase();
+        Assert.True(EngineLoop.RunUntil(() => StaticDatagame.InitDataDone, 10));
+        var levels = Regex.Matches(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "scenes", "MenuPrefabs.json")), @"""MapLevel"".*""Level"": (\d+)");
+        Assert.Equal(100, levels.Count);
+        foreach (Match level in levels)
+        {
+            var row = game.DataCampaign[int.Parse(level.Groups[1].Value)];
+            Assert.True(game.DataTowers.ContainsKey(row.castleLevelId));
+            foreach (var turn in row.mapLevelTurns) Assert.True(game.EnemyDataFollowLevels[turn.characterId].Count >= turn.characterLevel);
+        }
     }
 }
