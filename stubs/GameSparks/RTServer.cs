@@ -19,7 +19,8 @@
 // {"after": seconds from connect, "from": "opponent" (optional), "opCode": n, "data": {"key": value}}. A packet
 // from the opponent is handled like the player's own; any other is sent by the server as it is (e.g. 7, the
 // battle result {1 score, 2 reward JSON}, or 12, a player's disconnect {1 userId}). Values: whole numbers are
-// ints, other numbers doubles, [x, y, z] a Vector3.
+// ints, other numbers doubles, [x, y, z] a Vector3. {"after": t, "lag": s} is a slow network: from t the server's
+// packets are held back s seconds, then they all come at once.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -47,6 +48,7 @@ namespace GameSparks.RT
         private readonly Dictionary<string, int> levels = new Dictionary<string, int>();
         private readonly SortedDictionary<int, Unit> units = new SortedDictionary<int, Unit>();
         private int lastGenId = 200;
+        private List<RTPacket> held;   // the server's packets while the network lags
 
         // players: the participants' user ids in peer order (the first one's tower is 100, the second's 200);
         // own: the player's; deliver: hands a packet to the player's client.
@@ -59,7 +61,14 @@ namespace GameSparks.RT
 
         private static double Now => (DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMilliseconds;
 
-        private void Send(int opCode, RTData data) => deliver(new RTPacket(opCode, 0, data));
+        private void Send(int opCode, RTData data)
+        {
+            var packet = new RTPacket(opCode, 0, data);
+            if (held != null)
+                held.Add(packet);
+            else
+                deliver(packet);
+        }
 
         internal void Connected()
         {
@@ -164,6 +173,16 @@ namespace GameSparks.RT
                     continue;
                 }
                 var entry = script.Dequeue();
+                if (entry["lag"] != null)
+                {
+                    held = new List<RTPacket>();
+                    yield return new WaitForSeconds((float)entry["lag"]);
+                    elapsed += (float)entry["lag"];
+                    var late = held;
+                    held = null;
+                    late.ForEach(deliver);
+                    continue;
+                }
                 var data = ToData(entry["data"] as JObject);
                 if ((string)entry["from"] == "opponent")
                     Receive(players.FirstOrDefault(p => p != own), (int)entry["opCode"], data);

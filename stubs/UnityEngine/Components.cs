@@ -196,7 +196,8 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger { get; set; }
+        [SerializeField] bool m_IsTrigger;   // serialized as in Unity, so a list or a prefab can make a trigger
+        public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
         public Vector2 offset { get; set; }
         /// <summary>The world box the collider covers (its shape's box, scaled by the transform).</summary>
         public Bounds bounds
@@ -212,7 +213,11 @@ namespace UnityEngine
         public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
         public bool OverlapPoint(Vector2 p) => bounds.Contains(new Vector3(p.x, p.y, bounds.center.z));
     }
-    public class BoxCollider2D : Collider2D { public Vector2 size { get; set; } = Vector2.one; }
+    public class BoxCollider2D : Collider2D
+    {
+        [SerializeField] Vector2 m_Size = Vector2.one;   // serialized as in Unity, so a list or a prefab gives its size
+        public Vector2 size { get => m_Size; set => m_Size = value; }
+    }
     public class CircleCollider2D : Collider2D { public float radius { get; set; } = 0.5f; }
     public class PolygonCollider2D : Collider2D { }
     public class Collider : Component { public bool enabled { get; set; } = true; public bool isTrigger { get; set; } }

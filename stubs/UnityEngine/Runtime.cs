@@ -206,8 +206,9 @@ namespace UnityEngine
             switch (obj)
             {
                 case GameObject go:
-                    foreach (var child in go.transform.children.ToList()) DestroyNow(child.gameObject);
+                    // as in Unity, the whole hierarchy is disabled (OnDisable) before any of it goes
                     if (go.activeSelfFlag && go.activeInHierarchy) { go.activeSelfFlag = false; Refresh(go); go.activeSelfFlag = true; }
+                    foreach (var child in go.transform.children.ToList()) DestroyNow(child.gameObject);
                     foreach (var c in go.components.ToList())
                     {
                         if (c is MonoBehaviour mb && mb.awoken) { mb.StopAllCoroutines(); mb.CancelInvoke(); Invoke(mb, mb.messages?.OnDestroy); }
