@@ -52,7 +52,7 @@ public class AiEnemy42Controller : AiEnemyRangeController
                     // The normal attack path resets the multiplier, so the double damage set by
                     // OnEndSkill applies only to the charge hit.
                     Character.damageMutiple = 1f;
-                    OnEndSkill();
+                    AIAttack();
                 }
                 else
                 {
@@ -122,9 +122,9 @@ public class AiEnemy42Controller : AiEnemyRangeController
         OnDamage();
         movingControllerCharacter.CoefficientMoveSpeed = 1f;
         StartScheduleCooldownTimeAttack((int)Character.Data.CountDown);
-        // This state change to Dead is followed, 0.2 s later, by isAttackSkill being set so that
-        // MyUdate switches to normal attacks.
-        ChangeStateCharacter(EnemyStates.CharacterConditions.Dead);
+        // Back to Idle; 0.2 s later isAttackSkill is set so that MyUdate switches to normal
+        // attacks.
+        ChangeStateCharacter(EnemyStates.CharacterConditions.Idle);
         Timing.CallDelayed(0.2f, () =>
         {
             isAttackSkill = true;
@@ -138,7 +138,7 @@ public class AiEnemy42Controller : AiEnemyRangeController
         Character.damageMutiple = 1f;
         movingControllerCharacter.CoefficientMoveSpeed = 1f;
         StartScheduleCooldownTimeAttack((int)Character.Data.CountDown);
-        ChangeStateCharacter(EnemyStates.CharacterConditions.Dead);
+        ChangeStateCharacter(EnemyStates.CharacterConditions.Idle);
         Timing.CallDelayed(0.2f, () =>
         {
             isAttackSkill = true;
