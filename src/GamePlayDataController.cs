@@ -563,6 +563,9 @@ public class GamePlayDataController : MonoBehaviour
             // Disconnects before the gameplay type is cleared, because the arena check needs the
             // type.
             GameSparksRTUnity.Instance.Disconnect();
+            // With the session closed no ping comes back, so the reports and the wait for one stop.
+            CanRequestPing();
+            CancelInvoke("CountPing");
             Singleton<Gamemanager>.Instance.isBattleStart = false;
             Config.enemyState = RTPLAYER_STATE.DEFAULT;
             Config.playerState = RTPLAYER_STATE.DEFAULT;

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -117,6 +118,17 @@ public class ArenaTests
         Assert.Contains($"packet op 12 {{1:\"{Rival}\"}}", output);
         var afterLeave = output.Substring(output.IndexOf("packet op 12"));
         Assert.Matches($"SendData op 3 RELIABLE to \\[0\\] \\{{1:(200|400),.*4:\"{Rival}\"\\}}", afterLeave);
+    }
+
+    [Fact]
+    public void ALatePingShowsTheNoConnectionOverlayOnceUntilThePingIsBack()
+    {
+        // the network holds the server's packets back 1.5 s from 5 s on
+        var output = RealTime(string.Concat(Enumerable.Repeat("wait 0.5;screen;", 12)), Session("""{"after": 5, "lag": 1.5},"""));
+        var screens = Play.Screens(output)[1..];
+        Assert.Contains(screens, s => s.Contains("NoWifiTitle: No Connection"));
+        Assert.All(screens, s => Assert.True(s.Split("NoWifiTitle").Length <= 2, "the overlay twice"));
+        Assert.DoesNotContain("NoWifiTitle", screens[^1]);
     }
 
     [Fact]

@@ -1,5 +1,4 @@
 // The battle: one whole campaign battle through the real program, then the battle rules on a live battle in this process.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -266,40 +265,42 @@ public class BattleRuleTests : IClassFixture<LiveBattle>
     [Fact]
     public void HealingAndSunflowerSpellsPickTheCastersOwnUnits()
     {
-        var mine = LiveBattle.Spawn(1, 1, -4, isPlayer: true).Single();
-        var theirs = LiveBattle.Spawn(1, 1, -4, isPlayer: false).Single();
-        EngineLoop.RunFor(1.5f);
-        foreach (var id in new[] { 26, 27 })
+        // two Knights that meet and fight: both stand inside the area of a spell cast on one of them
+        var mine = LiveBattle.Spawn(8, 1, -4, isPlayer: true).Single();
+        var theirs = LiveBattle.Spawn(8, 1, 4, isPlayer: false).Single();
+        Assert.True(EngineLoop.RunUntil(() => theirs.transform.position.x - mine.transform.position.x < 2, 20));
+        bool Shows(Character unit, string icon) => unit.CharacterUI.DisplayEffectRecive.transform.Find(icon) != null;
+        foreach (var (id, icon) in new[] { (26, "heal"), (27, "atk_speed") })
         {
-            // no game data ships for these two cards: a level row (area, duration, percent) is given here
-            Game.EnemyDataFollowLevels[id] = new List<EnemyDataFollowLevel> { new EnemyDataFollowLevel { characterId = id, properties = new[] {
-                new SpellDataElement { name = "Radius", value = 30 }, new SpellDataElement { name = "Duration", value = 3 }, new SpellDataElement { name = "Percent", value = 20 } } } };
-            var spell = HandMadeSpell(id, id == 26 ? typeof(HealthSpell) : typeof(HolySunflowerSpell));
-            spell.Active(KindOfEnemy.Player, Vector2.zero);
-            EngineLoop.RunFor(0.1f);
-            Assert.Contains(mine.transform, spell.multipleTargets);
-            Assert.DoesNotContain(theirs.transform, spell.multipleTargets);
-            Assert.All(spell.multipleTargets, t => Assert.Equal(KindOfEnemy.Player, t.GetComponent<Character>().Data.KindOfEnemy));
+            LiveBattle.Spawn(id, 1, mine.transform.position.x, isPlayer: true, isSpell: true);
+            EngineLoop.RunFor(0.5f);
+            Assert.True(Shows(mine, icon), $"card {id}: no {icon} on the caster's unit");
+            Assert.False(Shows(theirs, icon), $"card {id}: {icon} on the other side's unit");
         }
         LiveBattle.Remove(new[] { mine, theirs });
     }
 
     [Fact]
-    public void AGoblinBarrelSummonsItsUnitsAtTheBarrelsLevel()
+    public void ABarrelReleasesItsUnitsAtTheBarrelsLevel()
     {
-        // no game data ships for the barrel (45): 2 units after a 3 s delay
-        Game.EnemyDataFollowLevels[45] = new List<EnemyDataFollowLevel> { new EnemyDataFollowLevel { characterId = 45, properties = new[] {
-            new SpellDataElement { name = "Units", value = 2 }, new SpellDataElement { name = "Delay", value = 3 } } } };
         var before = LiveBattle.Units().ToList();
-        var barrel = (BarrellSpell)HandMadeSpell(45, typeof(BarrellSpell));
-        barrel.IdCharacterInBarrel = 1;
-        barrel.Bezier = barrel.gameObject.AddComponent<BezierExtension>();
-        barrel.Active(KindOfEnemy.Player, new Vector2(-2, -1));
-        EngineLoop.RunFor(2f);
-        var summoned = LiveBattle.Units().Except(before).Where(c => c.Data.IdEnemy == 1).ToList();
-        Assert.Equal(2, summoned.Count);
-        Assert.All(summoned, c => Assert.Equal(1, (int)c.Data.EnemyLevel));
-        LiveBattle.Remove(summoned);
+        LiveBattle.Spawn(45, 2, -2, isPlayer: true, isSpell: true);
+        EngineLoop.RunFor(1.5f);
+        int carried = Gui.CharacterPrefabs[45 - 1].GetComponent<BarrellSpell>().IdCharacterInBarrel;
+        var released = LiveBattle.Units().Except(before).Where(c => c.Data.IdEnemy == carried).ToList();
+        Assert.Equal((int)Game.EnemyDataFollowLevels[45][1].properties[0].value, released.Count);
+        Assert.All(released, c => Assert.Equal(2, (int)c.Data.EnemyLevel));
+        LiveBattle.Remove(released);
+    }
+
+    [Fact]
+    public void AfterItsChargeTheDarkRiderFightsOnAndItsAttacksCallUpShades()
+    {
+        // it charges the Knight, then fights on: its attacks call up Shades (39)
+        var rider = LiveBattle.Spawn(42, 1, -4, isPlayer: true).Single();
+        var knight = LiveBattle.Spawn(8, 1, 4, isPlayer: false).Single();
+        Assert.True(EngineLoop.RunUntil(() => LiveBattle.Units().Any(c => c.Data.IdEnemy == 39), 20), "no Shade after the charge");
+        LiveBattle.Remove(LiveBattle.Units().Where(c => c.Data.IdEnemy == 39).Append(rider).Append(knight));
     }
 
     [Fact]
@@ -367,20 +368,5 @@ public class BattleRuleTests : IClassFixture<LiveBattle>
             MEC.Timing.KillCoroutines(StaticDatagame.GetTagGamePlan());
             LiveBattle.Remove(LiveBattle.Units().Except(before));
         }
-    }
-
-    static BaseSpell HandMadeSpell(int id, Type kind)
-    {
-        var go = new GameObject("Spell" + id);
-        go.AddComponent<Spine.Unity.SkeletonAnimation>().skeletonDataAsset = ScriptableObject.CreateInstance<Spine.Unity.SkeletonDataAsset>();
-        go.AddComponent<AnimationController>();
-        var character = go.AddComponent<Character>();
-        character.GenID = 9900 + id;
-        character.Data = new CharacterData(1, 1, 0, 0, 0, 0, IECharacterCard.Rare, new[] { IECharacterLand.Ground }, IECharacterLand.Spell,
-                                           IECharacterType.Spell, IECharacterSubType.None, false, id, MovingDirection.Left, KindOfEnemy.Player);
-        var spell = (BaseSpell)go.AddComponent(kind);
-        if (spell is HealthSpell heal) heal.CircleMagicLock = new GameObject("Circle");
-        if (spell is HolySunflowerSpell sunflower) sunflower.CircleMagicLock = new GameObject("Circle");
-        return spell;
     }
 }
