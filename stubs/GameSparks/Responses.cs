@@ -65,7 +65,7 @@ namespace GameSparks.Api.Responses
             get
             {
                 var url = Text("url");
-                return url == null || url.Contains("://") || System.IO.Path.IsPathRooted(url) ? url : System.IO.Path.Combine(GameSparks.Platforms.AnswerPlatform.AnswersFolder, url);
+                return url == null || url.Contains("://") || System.IO.Path.IsPathRooted(url) ? url : System.IO.Path.GetFullPath(System.IO.Path.Combine(GameSparks.Platforms.AnswerPlatform.AnswersFolder, url));
             }
         }
 

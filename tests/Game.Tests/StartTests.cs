@@ -8,7 +8,7 @@ public class StartTests
     public void ReturningPlayerDownloadsTheDataOnceAndReachesTheMenuWithTheProfile()
     {
         var data = Play.NewFolder();
-        var first = Play.Host("wait 10;screen", data);
+        var first = Play.Host("wait 10;screen", data, answersDir: "answers");
         Assert.Contains("[GameSparks] GetDownloadableRequest", first);
         Assert.Contains("> scene: Menu", first);
         Assert.Contains("NameProfile: Player", first);
