@@ -1,5 +1,7 @@
-// Stand-in for TextMesh Pro's TMP_InputField: text with onValueChanged / onEndEdit and a character limit.
+// Stand-in for TextMesh Pro's TMP_InputField: text with onValueChanged / onEndEdit and a character limit, shown on its
+// text component.
 // Type(text) is what the host's "type NAME TEXT" does: the text is entered and editing ends.
+using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
@@ -14,6 +16,7 @@ namespace TMPro
         public OnChangeEvent onValueChanged { get => changes.Get(this); set => changes.Set(this, value); }
         public SubmitEvent onEndEdit { get => ends.Get(this); set => ends.Set(this, value); }
 
+        [SerializeField] TMP_Text m_TextComponent;   // serialized as in TextMesh Pro, so a prefab names the label that shows the text
         string content = "";
         /// <summary>0 means no limit.</summary>
         public int characterLimit { get; set; }
@@ -27,6 +30,7 @@ namespace TMPro
                 if (characterLimit > 0 && v.Length > characterLimit) v = v.Substring(0, characterLimit);
                 if (v == content) return;
                 content = v;
+                if (m_TextComponent != null) m_TextComponent.text = content;
                 onValueChanged.Invoke(content);
             }
         }

@@ -105,20 +105,22 @@ public class MenuTests
     public void TheRatePanelTakesAStarAndAHighRatingOpensTheStoreALowOneTheFeedback()
     {
         var answers = Play.AnswersWithLogin(login => { login["userAssets"]["currentArena"] = 1; login["userAssets"]["trophies"] = 450; });
-        string Rate(string star, string data)
+        string Rate(string star, string data, string then = "")
         {
             File.WriteAllText(Path.Combine(data, "playerprefs.json"), "{\"count_battle_win_continous\": 3}");
-            return Play.Host($"wait 10;tap {star};tap RateButton;wait 1;screen", data, answers);
+            return Play.Host($"wait 10;tap {star};tap RateButton;wait 1;screen" + then, data, answers);
         }
         var data = Play.NewFolder();
         var high = Rate("Star3", data);
         Assert.Contains("review_rate arena_code=ARENA_1 user_id=1001 rate_value=3", high);
         Assert.Contains("[Application] OpenURL http://play.google.com/store/apps/details", high);
         Assert.Contains("\"StateRateGame\": 2", File.ReadAllText(Path.Combine(data, "playerprefs.json")));
-        var low = Rate("Star1", Play.NewFolder());
+        var low = Rate("Star1", Play.NewFolder(), ";tap buttonYes;wait 1;type FeedbackInput Too slow to load;tap buttonYes;wait 1;screen");
         Assert.Contains("rate_value=1", low);
         Assert.DoesNotContain("OpenURL", low);
         Assert.Contains("titlePopupText: Feedback", Play.Screens(low)[1]);
+        Assert.Contains("review_feedback_send arena_code=ARENA_1 user_id=1001 feed_back_message=Too slow to load", low);
+        Assert.DoesNotContain("buttonYesText", Play.Screens(low)[2]);
     }
 
     // the sound settings are saved in SoundManager.OnDisable, on quit
