@@ -21,7 +21,7 @@ public class CardBundleUI : MonoBehaviour, IShopBundle
             Instantiate(itemPrefab, root, false).Init(shopCard, $"{name} x{shopCard.amount} ({Config.CountCardInShop[shopCard.id]})", $"{shopCard.price} {shopCard.shopUnit}");
         }
         // The pack is refreshed timeLeft ms after it was received.
-        _timeToRefresh = (long)(UserDatabaseController.GetSortedShop().timeReceivePackCard + ((PackCard)bundle).timeLeft
+        _timeToRefresh = (long)(UserDatabaseController.getTimePackCard() + ((PackCard)bundle).timeLeft
             - (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0)).TotalMilliseconds) / 1000;
         InvokeRepeating(nameof(UpdateTimeTxT), 0f, 1);
     }
