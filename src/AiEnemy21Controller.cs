@@ -153,7 +153,7 @@ public class AiEnemy21Controller : AiEnemyRangeController
                 movingControllerCharacter.OnMove(this);
 
                 // target is the value set by GetTargetActiveRange in MyUdate.
-                if(UltiGenerics.Distance(transform.position, target.position) <= Character.Data.RangeAttack)
+                if(target == null || UltiGenerics.Distance(transform.position, target.position) <= Character.Data.RangeAttack)
                 {
                     OnEndSkill();
                 }
