@@ -104,7 +104,7 @@ public class AiTowerController : AiEnemyController
             if (MultipleTargets.Count > 0)
             {
                 if (skeleton.AnimationName == "Rise" || skeleton.AnimationName == "Fall")
-                    Wait();
+                    return;
 
                 // The hit effect flag is cleared before each attack request.
                 impactEffect.IsDisplayEffectHit = false;
