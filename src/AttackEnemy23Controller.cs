@@ -34,7 +34,7 @@ public class AttackEnemy23Controller : AttackControllerCharacter
     {
         if (ln != null)
         {
-            Destroy(ln);
+            Destroy(ln.gameObject);
         }
         try
         {
