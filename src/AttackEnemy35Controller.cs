@@ -35,9 +35,15 @@ public class AttackEnemy35Controller : AttackControllerCharacter
         GamePlayDataController.Instance.RequestSummonUnit(IdSummon, posTemp, aiEnemy.Character.Data.KindOfEnemy, (int)aiEnemy.Character.Data.EnemyLevel, aiEnemy.Character.GenID);
 
         // Example: numberSummon 3 with timeDelaySummon 2 runs the callback for 4 seconds, giving
-        // two extra summons. The repeat is not tied to this object.
+        // two extra summons. A repeat is skipped while paused or once this object is gone or
+        // inactive.
         Timing.CallPeriodically((numberSummon - 1) * timeDelaySummon, timeDelaySummon, () =>
         {
+            if (this == null || !gameObject.activeInHierarchy || StaticDatagame.IsPause)
+            {
+                return;
+            }
+
             GamePlayDataController.Instance.RequestSummonUnit(IdSummon, posTemp, aiEnemy.Character.Data.KindOfEnemy, (int)aiEnemy.Character.Data.EnemyLevel, aiEnemy.Character.GenID);
         });
     }
