@@ -82,7 +82,13 @@ public class AttackEnemy40Controller : AttackControllerCharacter
         // value already reached.
         if (mark)
         {
+            mark = false;
             isActive = true;
+            if (aiEnemy.MultipleTargets.Count == 0)
+            {
+                Cancle(aiEnemy);
+                return;
+            }
             GrowthBreath(aiEnemy);
             var targethealth = aiEnemy.MultipleTargets[0].GetComponent<Health>();
             if (targethealth)
@@ -131,6 +137,7 @@ public class AttackEnemy40Controller : AttackControllerCharacter
         // frame and the breath is ended at zero.
         if (currentTarget.gameObject.CompareTag("Tower"))
         {
+            dispose?.Dispose();
             dispose = Observable.EveryUpdate().Subscribe(_ =>
             {
                 if ((int)targethealth.CurrentHealth.Value <= 0)
@@ -281,6 +288,7 @@ public class AttackEnemy40Controller : AttackControllerCharacter
             }
             disposableBreath?.Dispose();
             disposableAttackTarget?.Dispose();
+            dispose?.Dispose();
             if (isActive)
             {
                 BeamLine.gameObject.SetActive(false);
