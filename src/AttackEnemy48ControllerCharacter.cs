@@ -54,8 +54,9 @@ public class AttackEnemy48ControllerCharacter : AttackControllerCharacter
         Handle = Timing.CallContinuously(20, () =>
         {
             aiEnemy.Health.HideHealthBar();
-            if (aiEnemy.MultipleTargets.Count == 0)
+            if (aiEnemy.MultipleTargets == null || aiEnemy.MultipleTargets.Count == 0)
             {
+                Timing.KillCoroutines(Handle);
                 OnDamage(aiEnemy);
             }
         });
