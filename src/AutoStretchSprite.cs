@@ -35,20 +35,18 @@ public class AutoStretchSprite : MonoBehaviour
         Vector3 temp = new Vector3(1, 1, 1);
         if (keepAspect)
         {
-            Vector2 originAspect = new Vector2(width / height, height / width);
-
             // With aspect kept, the larger of the two fit ratios is used, so the sprite covers the
             // whole screen and crops one side. For a 10x10 sprite on a 20x10 view, x is 2 and y
             // becomes 2 as well.
             if (worldScreenWidth / width > worldScreenHeight / height)
             {
                 temp.x = worldScreenWidth / width;
-                temp.y = temp.x * originAspect.y;
+                temp.y = temp.x;
             }
             else
             {
                 temp.y = worldScreenHeight / height;
-                temp.x = temp.y * originAspect.x;
+                temp.x = temp.y;
             }
         }
         else
