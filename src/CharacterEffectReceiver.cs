@@ -231,6 +231,7 @@ public class CharacterEffectReceiver : MonoBehaviour
         {
             if (enchantDuration > 0)
                 return;
+            enchantDuration = duration;
             ChangeCharacterFrontLine();
             Gamemanager.Instance.AddStatus(EnemyStates.CharacterStatus.ENCHANT, character);
             await CreateEffect("enchant", GuiLevelController.Instance.GameplaySetting.EffectData.EnchantEffectIcon);
@@ -275,6 +276,8 @@ public class CharacterEffectReceiver : MonoBehaviour
         }
         StunDuration = 0;
         RemoveEffect("stun", check, () => { });
+        if (freezeDuration > 0)
+            yield break;
         Gamemanager.Instance.RemoveStatus(EnemyStates.CharacterStatus.FROZEN, character);
         GetComponent<SkeletonAnimation>().timeScale = 1;
         if (character.Data.CurrentHealth > 0)
@@ -319,6 +322,8 @@ public class CharacterEffectReceiver : MonoBehaviour
             CancelInvoke("SlowCountTime");
             RemoveEffect("slow", check, () => { });
             Gamemanager.Instance.RemoveStatus(EnemyStates.CharacterStatus.SLOW, character);
+            character.attackSpeedMutiple = 1;
+            character.moveSpeedMutiple = 1;
             GetComponent<SkeletonAnimation>().timeScale = 1;
         }
     }
