@@ -159,6 +159,7 @@ public class CountDownTimeController : MonoBehaviour
         if (this.disposEnemyData.DisposableEnemy == null)
             return;
         this.disposEnemyData.DisposableEnemy.Dispose();
+        this.disposableUpdateCountDownPerSecond?.Dispose();
         this.disposEnemyData.CooldownObservable = (IConnectableObservable<int>)null;
         this.disposEnemyData.CurrentCooldown = 0.0f;
     }
