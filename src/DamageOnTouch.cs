@@ -167,7 +167,7 @@ public class DamageOnTouch : MonoBehaviour
         // below.
         MessageDispatcher.SendMessage(Character.gameObject, collider.gameObject, EventID.OnDamage.ToString(), Character, EnumMessageDelay.IMMEDIATE);
 
-        if (GetComponent<BulletIdentifier>() && collider.GetComponent<Character>().Data.KindOfEnemy != Character.Data.KindOfEnemy)
+        if (GetComponent<BulletIdentifier>() && collider.GetComponent<Character>()?.Data.KindOfEnemy != Character.Data.KindOfEnemy)
         {
             Destroy(gameObject);
         }
