@@ -43,7 +43,10 @@ public class DontGoThroughThings : MonoBehaviour
 
             //check for obstructions we might have missed 
             if (!hitInfo)
+            {
+                previousPosition = myRigidbody.position;
                 return;
+            }
 
             // Trigger hits are passed to the bullet and do not stop it. Only solid colliders pull
             // the body back.
