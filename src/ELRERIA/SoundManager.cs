@@ -224,10 +224,9 @@ namespace ELRERIA
                 sound.OnStart = _onStart;
                 sound.OnCompleted = _onComplete;
                 sound.OnCompletedAfter = _onCompleteAfter;
-                // The clamped fade times are only written back to the captured locals and are not
-                // handed to the player.
-                _fadeInTime = Mathf.Clamp(_fadeInTime, 0, float.MaxValue);
-                _fadeOutTime = Mathf.Clamp(_fadeOutTime, 0, float.MaxValue);
+                // The fade times are clamped to be non-negative and handed to the player.
+                sound.FadeInTime = Mathf.Clamp(_fadeInTime, 0, float.MaxValue);
+                sound.FadeOutTime = Mathf.Clamp(_fadeOutTime, 0, float.MaxValue);
                 sound.IsLoop = _isLoopInfinity;
 
                 // The player goes back to the pool when its play stream emits, so a sound whose

@@ -7,7 +7,8 @@ namespace ELRERIA.Sound
 {
     /// <summary>
     /// One pooled sound effect: after Delay it plays its clip LoopCount times (without end when
-    /// IsLoop), stopping early once conditionStop returns true.
+    /// IsLoop), stopping early once conditionStop returns true; each play fades in over FadeInTime
+    /// and out over the last FadeOutTime seconds of the clip.
     /// </summary>
     public class SoundEffectPlayer : MonoBehaviour
     {
@@ -15,6 +16,8 @@ namespace ELRERIA.Sound
         public int LoopCount;
         public float Volume;
         public float Delay;
+        public float FadeInTime;
+        public float FadeOutTime;
         public bool IsLoop;
         public Action OnStartBefore;
         public Action OnStart;
@@ -42,8 +45,11 @@ namespace ELRERIA.Sound
             for (int i = 0; !stopped && (IsLoop || i < LoopCount); i++)
             {
                 Source.Play();
+                float begun = Time.unscaledTime, length = Source.clip != null ? Source.clip.length : 0f;
                 do
                 {
+                    float played = Time.unscaledTime - begun;
+                    Source.volume = Volume * Mathf.Clamp01(Mathf.Min(FadeInTime > 0 ? played / FadeInTime : 1f, FadeOutTime > 0 ? (length - played) / FadeOutTime : 1f));
                     yield return null;
                     stopped = conditionStop != null && conditionStop();
                 } while (!stopped && Source.isPlaying);
