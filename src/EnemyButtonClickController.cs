@@ -83,10 +83,14 @@ public class EnemyButtonClickController : MonoBehaviour
         // The border is picked by the card kind's enum value, so TypeBoderCard needs one entry per
         // IECharacterCard value.
         Boder.sprite = Singleton<CharacterAssets>.Instance.CardData.TypeBoderCard[(int)KindCard];
-        // IsSpellCard is only ever set here, never cleared, so a reused button stays a spell card
-        // after a later non-spell SetUp.
+        // IsSpellCard is set on every SetUp, so a reused button follows the land of its latest
+        // SetUp.
         if(characterLand == IECharacterLand.Spell){
             IsSpellCard = true;
+        }
+        else
+        {
+            IsSpellCard = false;
         }
     }
     /// <summary>
