@@ -12,7 +12,7 @@ public class ErrorResponse
 
         // Only the USERNAME error is inspected; TAKEN is logged, and any other value or error key
         // is logged only by the line above.
-        if (!response.Errors.GetString("USERNAME").Equals(""))
+        if (!string.IsNullOrEmpty(response.Errors.GetString("USERNAME")))
         {
             string errorCheck = response.Errors.GetString("USERNAME");
 
