@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Firebase;
@@ -93,13 +94,13 @@ public class FireBaseManager : Singleton<FireBaseManager>
                     }
                     else
                     {
-                        // This read runs on a thread-pool task rather than on the calling thread.
+                        // This read is scheduled on the calling thread's synchronization context.
                         Task.Factory.StartNew(() =>
                         {
                             Config.data = Config.GetObscuredPlayerPrefsDatabase();
                             isCanRead = true;
                             Config.ReadDatabase();
-                        });
+                        }, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.FromCurrentSynchronizationContext());
                     }
                 }
             }
@@ -110,7 +111,7 @@ public class FireBaseManager : Singleton<FireBaseManager>
                     Config.data = Config.GetObscuredPlayerPrefsDatabase();
                     isCanRead = true;
                     Config.ReadDatabase();
-                });
+                }, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.FromCurrentSynchronizationContext());
             }
         }
     }
