@@ -19,6 +19,10 @@ public class FloatingImage : MonoBehaviour
             gameObject.SetActive(true);
 
         }
+        if (Animators == null)
+        {
+            Animators = GetComponent<Animation>();
+        }
         if (!Animators.isPlaying)
         {
             Animators.Play();
