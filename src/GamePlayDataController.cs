@@ -89,6 +89,7 @@ public class GamePlayDataController : MonoBehaviour
     public void UpdatePing()
     {
         CancelInvoke("CountPing");
+        isStartCountPing = false;
         countTime = 0f;
         countPingTime = 0;
         if (Config.ping < DEFAULT_DELAY_TIME)
@@ -165,9 +166,13 @@ public class GamePlayDataController : MonoBehaviour
         }
 
         double currentMilisecond = (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0)).TotalMilliseconds;
-        // Each call restarts the CountPing estimate, which UpdatePing cancels when the reply comes
-        // back.
-        InvokeRepeating("CountPing", 0f, Time.deltaTime);
+        // The CountPing estimate is started once per outstanding reply, and UpdatePing cancels it
+        // when the reply comes back.
+        if (!isStartCountPing)
+        {
+            isStartCountPing = true;
+            InvokeRepeating("CountPing", 0f, Time.deltaTime);
+        }
         List<Character> list = new List<Character>();
         for (int a = 0; a < Singleton<GuiLevelController>.Instance.enemyPositionBattleManager.PlayerPositionCollection.Count; a++)
         {
@@ -325,7 +330,7 @@ public class GamePlayDataController : MonoBehaviour
             else if (Config.enemyState == RTPLAYER_STATE.DISCONNECT && kindOfEnemy == KindOfEnemy.Enemy)
             {
                 var id2 = Config.RTBattlePlayers[0].ID == Config.userID ? Config.RTBattlePlayers[1].ID : Config.RTBattlePlayers[0].ID;
-                ClientRequest.UnitSummon(genId, id, level, spawnPosition, health, Config.userID);
+                ClientRequest.UnitSummon(genId, id, level, spawnPosition, health, id2);
             }
 
         }
