@@ -448,7 +448,7 @@ public class GuiMenuController : Singleton<GuiMenuController>
         // Any previous open-card view is destroyed before a new one is made.
         if (OpenCardUI != null)
         {
-            Destroy(OpenCardUI);
+            Destroy(OpenCardUI.gameObject);
         }
         OpenCardUI = Instantiate(GuiMenuController.Instance.OpenCardUIPrefab, Gamemanager.Instance.transform, false);
         OpenCardUI.Setup(action, number, enemyLevel, enemyId, currentCard, targetCard, energy, kindCard, characterType, characterSubType, isGameplan);
