@@ -44,7 +44,7 @@ public class LanguageTextMeshProUGUIManager : MonoBehaviour
 
         // Literal backslash-n in translations becomes a real line break before the placeholders
         // are filled.
-        var t = String.Format(LanguageManager.GetText(languageID).Replace("\\n", "\n"), param);
+        var t = String.Format(LanguageManager.GetText(languageID)?.Replace("\\n", "\n") ?? string.Empty, param);
         TxtText.text = t;
     }
 
@@ -57,7 +57,7 @@ public class LanguageTextMeshProUGUIManager : MonoBehaviour
         }
 
         Init();
-        TxtText.text = LanguageManager.GetText(languageID).Replace("\\n", "\n");
+        TxtText.text = LanguageManager.GetText(languageID)?.Replace("\\n", "\n");
     }
 
     public void SetTerm(string languageId)
