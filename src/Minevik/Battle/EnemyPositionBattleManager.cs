@@ -227,7 +227,7 @@ namespace Minevik.Battle
                 this.enemyTimeScale.Add(genID, skeletonAnimation.timeScale);
                 skeletonAnimation.timeScale = 0;
             }
-            // Waiting characters are paused too, but are not unpaused by Resume's loops.
+            // Waiting characters are paused too; Resume restores them from playerTimeScale.
             for (int i = 0; i < Singleton<GuiLevelController>.Instance.WaitCharacter.Count; i++)
             {
                 
@@ -252,10 +252,10 @@ namespace Minevik.Battle
                 genID = aiEnemyController.Character.GenID;
                 aiEnemyController.GetAttackController().UnPause(aiEnemyController);            
                 Spine.Unity.SkeletonAnimation skeletonAnimation = this.PlayerPositionCollection[i].GetComponent<Spine.Unity.SkeletonAnimation>();
-                // A GenID missing from the dictionary throws even when this test passes.
-                if (i < this.playerTimeScale.Count)
+                // A GenID missing from the dictionary falls back to 1 as well.
+                if (i < this.playerTimeScale.Count && this.playerTimeScale.TryGetValue(genID, out float savedScale))
                 {
-                    skeletonAnimation.timeScale = this.playerTimeScale[genID];
+                    skeletonAnimation.timeScale = savedScale;
                 }
                 else
                 {
@@ -268,9 +268,22 @@ namespace Minevik.Battle
                 genID = aiEnemyController.Character.GenID;
                 aiEnemyController.GetAttackController().UnPause(aiEnemyController);                
                 Spine.Unity.SkeletonAnimation skeletonAnimation = this.EnemyPositionCollection[i].GetComponent<Spine.Unity.SkeletonAnimation>();
-                if (i < this.enemyTimeScale.Count)
+                if (i < this.enemyTimeScale.Count && this.enemyTimeScale.TryGetValue(genID, out float savedScale))
                 {
-                    skeletonAnimation.timeScale = this.enemyTimeScale[genID];
+                    skeletonAnimation.timeScale = savedScale;
+                }
+                else
+                {
+                    skeletonAnimation.timeScale = 1f;
+                }
+            }
+            for (int i = 0; i < Singleton<GuiLevelController>.Instance.WaitCharacter.Count; i++)
+            {
+                Spine.Unity.SkeletonAnimation skeletonAnimation = Singleton<GuiLevelController>.Instance.WaitCharacter[i].GetComponent<Spine.Unity.SkeletonAnimation>();
+                genID = Singleton<GuiLevelController>.Instance.WaitCharacter[i].GetComponent<Character>().GenID;
+                if (this.playerTimeScale.TryGetValue(genID, out float waitScale))
+                {
+                    skeletonAnimation.timeScale = waitScale;
                 }
                 else
                 {
