@@ -325,6 +325,7 @@ namespace Minevik.Battle
 								{
 									totalTime = CurrentTimeBattle - Singleton<Gamemanager>.Instance.ConstantValue.time_start_double_energy;
 								}
+								var previousTimeBattle = CurrentTimeBattle;
 								CurrentTimeBattle -= (int)totalSecond;
 								if (CurrentTimeBattle < 0)
 								{
@@ -334,7 +335,7 @@ namespace Minevik.Battle
 								{
 									// With a threshold of 60, a battle at 90 and 50 s away: the
 									// battle drops to 40 and totalTime becomes 30 + 2 × 20 = 70.
-									totalTime += 2 * (Singleton<Gamemanager>.Instance.ConstantValue.time_start_double_energy - CurrentTimeBattle);
+									totalTime += 2 * (Math.Min((double)previousTimeBattle, (double)Singleton<Gamemanager>.Instance.ConstantValue.time_start_double_energy) - CurrentTimeBattle);
 									checkResetCoeficTime = true;
 								}
 								else
@@ -344,11 +345,11 @@ namespace Minevik.Battle
 									totalTime = totalSecond;
 									checkResetCoeficTime = false;
 								}
-								// The old countdown is disposed first. StartScheduleTimeBattle()
-								// then restarts only a positive remainder.
+								// The old countdown is disposed first. It then restarts with the
+								// remainder, so a zero remainder completes and ends the battle.
 								disposableTimeBattle?.Dispose();
 								connectableTimeBattle?.Connect()?.Dispose();
-								StartScheduleTimeBattle();
+								StartScheduleTimeBattle(CurrentTimeBattle);
 							}
 							if (CurrentTimeDoubleEnergy > 0)
 							{
