@@ -179,12 +179,15 @@ namespace Minevik.Popup
             // becomes "25".
             ValuePackage1.text = "" + valuePackage1;
             ValuePackage2.text = "" + valuePackage2;
-            // The message is skipped when no message component is assigned; the title parameter is
-            // never applied here.
+            // The title and message are each skipped when their component is not assigned.
+            titlePopup?.SetTerm(title);
             messagePopup?.SetTerm(message);
             CostPackage2.text = pricePackage2;
-            // Handlers are added with +=, so each further Setup call on the same instance adds
-            // another handler and one click then runs every earlier action too.
+            // Handlers from an earlier Setup on the same instance are cleared first, so one click
+            // runs only the latest actions.
+            ButtonBuyPackage1.TaskClick = null;
+            ButtonBuyPackage2.TaskClick = null;
+            Exit.TaskClick = null;
             ButtonBuyPackage1.TaskClick += () =>
             {
                 // A null action throws here, before HidePopup runs, so the popup would stay open.
