@@ -296,7 +296,14 @@ namespace Minevik.Popup
             // The gem balance is written whatever isCoin is.
             valueGem.text = _valueGem;
             // The package buttons only run their action and leave the popup open; closing is left
-            // to the caller or to another button.
+            // to the caller or to another button. Handlers from an earlier Setup are cleared first,
+            // so a click runs only the latest actions.
+            ButtonBuyPackage1.TaskClick = null;
+            ButtonBuyPackage2.TaskClick = null;
+            ButtonBuy.TaskClick = null;
+            ButtonBuy.TaskCLickComplete = null;
+            Exit.TaskClick = null;
+            Exit.TaskCLickComplete = null;
             ButtonBuyPackage1.TaskClick += () =>
             {
                 actionButtonBuyPackage1.Invoke();
@@ -312,8 +319,7 @@ namespace Minevik.Popup
                 actionButtonBuy.Invoke();
                 UnEnable();
             };
-            // TaskCLickComplete is a separate event from TaskClick; both are added with +=, so
-            // repeated Setup calls stack handlers.
+            // TaskCLickComplete is a separate event from TaskClick; both are cleared above.
             ButtonBuy.TaskCLickComplete += () =>
             {
                 HidePopup();
