@@ -71,7 +71,8 @@ public class SkillBaseController : MonoBehaviour
             return Value(foo.localPosition, _tranform.localPosition);
 
         }).ToList();
-        // An empty candidate list makes last -1 and the index throws.
+        // An empty candidate list has no target.
+        if (listtrans.Count == 0) return null;
         var last = listtrans.Count - 1;
         var lastest_track = listtrans[last];
 
