@@ -30,7 +30,7 @@ public class SpineEventHandler : MonoBehaviour
         SpineSkeletonAnimation.AnimationState.Event += HandleEvent;
     }
 
-    protected virtual void HandleEvent(TrackEntry trackEntry, Event e)
+    protected virtual void HandleEvent(TrackEntry trackEntry, Spine.Event e)
     {
         // The match is by exact, case-sensitive name; unknown names do nothing.
         string eventName = e.data.name;
