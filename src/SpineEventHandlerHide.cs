@@ -14,7 +14,7 @@ public class SpineEventHandlerHide : MonoBehaviour
         SpineSkeletonAnimation.AnimationState.Event += HandleEvent;
     }
 
-    protected virtual void HandleEvent(TrackEntry trackEntry, Event e)
+    protected virtual void HandleEvent(TrackEntry trackEntry, Spine.Event e)
     {
         string eventName = e.data.name;
         switch (eventName)
