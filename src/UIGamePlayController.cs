@@ -207,6 +207,11 @@ public class UIGamePlayController : MonoBehaviour
 
         // Each Load starts the crown count again at zero.
         CrownRx = new ReactiveProperty<ObscuredInt>(0);
+        _isCreatedFirstCrown = false;
+        _isCreatedSecondCrown = false;
+        _isCreatedThirdCrown = false;
+        _isPlaySoundPhase1 = false;
+        _isPlaySoundPhase2 = false;
 
         _kindOfEnemy = kindOfEnemy;
 
