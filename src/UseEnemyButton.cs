@@ -18,14 +18,18 @@ public class UseEnemyButton : SelectItemController
             return;
         }
 
-        // The handlers are added on every accepted tap and never removed, so repeated taps add
-        // them again.
+        // The handlers are removed before being added on every accepted tap, so each is
+        // registered only once.
+        TaskClick -= UseCardInInformation;
         TaskClick += UseCardInInformation;
-        TaskCLickComplete += () =>
-        {
-            if (IsCanUse)
-                Singleton<GuiMenuController>.Instance.ViewCardUI.Exit();
-        };
+        TaskCLickComplete -= ExitViewCard;
+        TaskCLickComplete += ExitViewCard;
+    }
+
+    private void ExitViewCard()
+    {
+        if (IsCanUse)
+            Singleton<GuiMenuController>.Instance.ViewCardUI.Exit();
     }
 
     /// <summary>
