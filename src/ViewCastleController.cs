@@ -50,10 +50,10 @@ public class ViewCastleController : MonoBehaviour
         // cardUnlock holds ints joined by '-', e.g. "3-7-12" adds 3, 7, 12. Any part that is not a
         // number makes int.Parse throw.
         string[] temp = current.cardUnlock.Split('-');
+        cardReward = new List<int>();
         for (int i = 0; i < temp.Length; i++)
         {
-            // Nothing clears cardReward first, so each call appends to the rewards already in the
-            // list.
+            // cardReward starts empty on each call, so it holds only the current arena's rewards.
             cardReward.Add(int.Parse(temp[i]));
         }
 
