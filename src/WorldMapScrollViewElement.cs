@@ -69,6 +69,8 @@ public class WorldMapScrollViewElement : FancyScrollViewCell<ElementWorldMapData
 
         SkeletonWorldmap.skeletonDataAsset = GuiMenuController.Instance.GetComponent<ViewCastleController>().IslandSke[itemData.IdMap];
         SkeletonWorldmap.GetComponent<SkeletonRenderer>().Initialize(true);
+        SkeletonWorldmap.GetComponent<MeshRenderer>().sortingOrder = 24 - idElement;
+        canvasNameArena.sortingOrder = 24 - (idElement - 1);
     }
 
     // Detect the positon of Cell and upade the scale according to the view of it.
