@@ -47,13 +47,13 @@ public class ArenaTests
         """;
 
     // The session as the battle server runs it: the rival's client is ready at once with a level-3 tower and plays a
-    // Knight (660 health) at 12 s; the packets in `extra`; the server's result (a win of 30 trophies) at 30 s.
-    static string Session(string extra = "", bool rivalReady = true) => Play.AnswersWith("RTSession.json", """
+    // Knight (660 health) at 12 s; the packets in `extra`; the server's result (a win of 30 trophies) at `end` s.
+    static string Session(string extra = "", bool rivalReady = true, int end = 30) => Play.AnswersWith("RTSession.json", """
         {"packets": [READY
           {"after": 12, "from": "opponent", "opCode": 2, "data": {"1": 8, "2": 1, "3": 660, "4": [-8.0, -1.0, 0.0], "5": 1, "6": "6a1b2c3d4e5f60718293a4b5", "7": 1}},
           EXTRA
-          {"after": 30, "opCode": 7, "data": {"1": "1%3A0", "2": "{\"result\":{\"battleWin\":{\"userId\":1001,\"trophies\":30,\"crowns\":1,\"exp\":20,\"coins\":25,\"highestTrophies\":240,\"threeCrownWins\":2,\"wins\":7,\"chest\":null}}}"}}]}
-        """.Replace("READY", rivalReady ? """{"after": 0, "from": "opponent", "opCode": 1, "data": {"1": 3, "2": 2400}},""" : "").Replace("EXTRA", extra));
+          {"after": END, "opCode": 7, "data": {"1": "1%3A0", "2": "{\"result\":{\"battleWin\":{\"userId\":1001,\"trophies\":30,\"crowns\":1,\"exp\":20,\"coins\":25,\"highestTrophies\":240,\"threeCrownWins\":2,\"wins\":7,\"chest\":null}}}"}}]}
+        """.Replace("READY", rivalReady ? """{"after": 0, "from": "opponent", "opCode": 1, "data": {"1": 3, "2": 2400}},""" : "").Replace("EXTRA", extra).Replace("END", end.ToString()));
 
     static string RealTime(string commands, string answers)
     {
@@ -118,6 +118,15 @@ public class ArenaTests
         Assert.Contains($"packet op 12 {{1:\"{Rival}\"}}", output);
         var afterLeave = output.Substring(output.IndexOf("packet op 12"));
         Assert.Matches($"SendData op 3 RELIABLE to \\[0\\] \\{{1:(200|400),.*4:\"{Rival}\"\\}}", afterLeave);
+    }
+
+    [Fact]
+    public void APauseLongerThanTheBattleTimeLeftEndsTheBattleOnReturn()
+    {
+        var output = RealTime("wait 176;screen;pause 6;wait 1;screen", Session(end: 300));
+        var screens = Play.Screens(output);
+        Assert.Matches("TimeBattle: 0:0[1-9]", screens[1]);
+        Assert.Contains("TimeBattle: 0:00", screens[2]);
     }
 
     [Fact]
