@@ -138,6 +138,8 @@ public class ArenaTests
         Assert.Contains(screens, s => s.Contains("NoWifiTitle: No Connection"));
         Assert.All(screens, s => Assert.True(s.Split("NoWifiTitle").Length <= 2, "the overlay twice"));
         Assert.DoesNotContain("NoWifiTitle", screens[^1]);
+        // while a reply is late one estimate runs, so the logged latency stays below 1000 ms
+        Assert.All(System.Text.RegularExpressions.Regex.Matches(output, @"arena_high_latency .*latency_value=(\d+)"), m => Assert.InRange(int.Parse(m.Groups[1].Value), 1, 999));
     }
 
     [Fact]
