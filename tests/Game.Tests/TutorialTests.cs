@@ -48,11 +48,6 @@ public class TutorialTests
         "tap CardUpgrade_Button;wait 1;screen;tap DeckCard0;tap CardInfoButton;screen;tap UpgradeEnemy;wait 2;screen;tap ViewCardClose;wait 1;screen;" +
         "tap CardExit;wait 1;screen;type NameInput Commander;tap NameOk;wait 1;screen;wait 2;screen;tap Arena_Button;wait 1;tap ArenaCancel;screen";
 
-    /// <summary>What the tutorial needs outside its own files (issue 13's report): cards playable while the tutorial pauses
-    /// the battle (SpawnEnemyController.CanPlay), a ParticleSystem with its renderer (stand-in), the chest slots' arrival path
-    /// calling SlotChestUI.FinishAnimation (Menu.json), one battle clock at a time (TimerBattleController).</summary>
-    const string Needs = "needs the battle, menu and stand-in mends of issue 13's report";
-
     [Fact]
     public void ANewPlayerPlaysTheTutorialFromTheBattleToTheArenaAndTheNextStartOpensTheMenu()
     {
