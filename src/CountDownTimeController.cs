@@ -57,7 +57,7 @@ public class CountDownTimeController : MonoBehaviour
         {
             // A destroyed or unassigned animation ends the method here, after the reload flag is
             // already cleared.
-            if (!(bool)(UnityEngine.Object)this._animationCard)
+            if (!this._animationCard)
                 return;
             this._animationCard.DORestartById(this.IdAnimation);
         }
@@ -69,7 +69,7 @@ public class CountDownTimeController : MonoBehaviour
     public void StartCountdownSchedule(int timeCountdown)
     {
         this.IsReloadCard = true;
-        if (!((UnityEngine.Component)this._enemyButtonClick.ShadownCooldown).gameObject.activeSelf)
+        if (!this._enemyButtonClick.ShadownCooldown.gameObject.activeSelf)
             this._enemyButtonClick.UnUseCard();
         this.SetLocalScale(Vector3.one);
         // Publish makes the countdown hot, so nothing ticks until Connect at the end, after the
@@ -87,22 +87,22 @@ public class CountDownTimeController : MonoBehaviour
                 // whole-second ticks. Example: countdown 5 at value 3 shows 3/5 = 0.6, then about
                 // 0.58 after one step.
                 this.disposEnemyData.CurrentCooldown -= 0.09f;
-                if ((bool)(UnityEngine.Object)this._rectTransformCd)
+                if (this._rectTransformCd)
                     this._rectTransformCd.localScale = new Vector3(1f, this.disposEnemyData.CurrentCooldown / (float)timeCountdown, 1f);
             });
             // Clamps the bar at zero once the smoothing loop has overshot below it.
-            if ((bool)(UnityEngine.Object)this._rectTransformCd && this._rectTransformCd.localScale.y < 0.0)
+            if (this._rectTransformCd && this._rectTransformCd.localScale.y < 0.0)
             {
                 this.disposableUpdateCountDownPerSecond?.Dispose();
                 this._rectTransformCd.localScale = new Vector3(1f, 0.0f, 1f);
             }
-        }, (Action)(() =>
+        }, () =>
        {
            this.DoneReloadCard();
            this.disposEnemyData.DisposableEnemy?.Dispose();
            this.disposableUpdateCountDownPerSecond?.Dispose();
            this.connectableCard.Connect().Dispose();
-       }));
+       });
         this.connectableCard.Connect();
     }
 
@@ -112,7 +112,7 @@ public class CountDownTimeController : MonoBehaviour
         // shrinking from where the old one stopped.
         this._scaleTemp = this._rectTransformCd.localScale.y;
         // With one second or less left, the running countdown is left to finish on its own.
-        if (this.disposEnemyData.DisposableEnemy == null || (double)this.disposEnemyData.CurrentCooldown <= 1.0)
+        if (this.disposEnemyData.DisposableEnemy == null || this.disposEnemyData.CurrentCooldown <= 1.0)
             return;
         this.disposEnemyData.DisposableEnemy.Dispose();
         IConnectableObservable<int> newCdConnectObservable = Observable.Publish<int>(UltiGenerics.CreateCountDownObservable(newTimeCountdown));
@@ -133,13 +133,13 @@ public class CountDownTimeController : MonoBehaviour
                 {
                 }
             });
-        }, (Action)(() =>
+        }, () =>
        {
            this.DoneReloadCard();
            this.disposEnemyData.DisposableEnemy?.Dispose();
            this.disposableUpdateCountDownPerSecond?.Dispose();
            newCdConnectObservable.Connect().Dispose();
-       }));
+       });
         newCdConnectObservable.Connect();
     }
 
@@ -147,7 +147,7 @@ public class CountDownTimeController : MonoBehaviour
     {
         // Resumes from the stored remaining time, truncated to whole seconds. Zero or less means
         // nothing is running.
-        if ((double)this.disposEnemyData.CurrentCooldown <= 0.0)
+        if (this.disposEnemyData.CurrentCooldown <= 0.0)
             return;
         this.CancleCurrentCountdownSchedule((int)this.disposEnemyData.CurrentCooldown);
     }
@@ -160,7 +160,7 @@ public class CountDownTimeController : MonoBehaviour
             return;
         this.disposEnemyData.DisposableEnemy.Dispose();
         this.disposableUpdateCountDownPerSecond?.Dispose();
-        this.disposEnemyData.CooldownObservable = (IConnectableObservable<int>)null;
+        this.disposEnemyData.CooldownObservable = null;
         this.disposEnemyData.CurrentCooldown = 0.0f;
     }
 

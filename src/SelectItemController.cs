@@ -19,7 +19,7 @@ public class SelectItemController : BaseButton
     public override void On_TouchStart(Gesture gesture)
     {
         // Only touches that start on this very element are recorded.
-        if (!gesture.isOverGui || !((UnityEngine.Object)gesture.pickedUIElement == (UnityEngine.Object)this.gameObject))
+        if (!gesture.isOverGui || !(gesture.pickedUIElement == this.gameObject))
             return;
         this.TempGesture = gesture;
         this.PositionOnTouch = gesture.GetTouchToWorldPoint(100f);
@@ -27,7 +27,7 @@ public class SelectItemController : BaseButton
 
     public override void On_TouchUp(Gesture gesture)
     {
-        if ((UnityEngine.Object)gesture.pickedUIElement == (UnityEngine.Object)this.gameObject)
+        if (gesture.pickedUIElement == this.gameObject)
             this.TempGesture = gesture;
         base.On_TouchUp(gesture);
         // Cleared after the base handler, so that handler still sees the flag set by a drag.
@@ -36,7 +36,7 @@ public class SelectItemController : BaseButton
 
     public override void TaskOnClick()
     {
-        if (this.SkipTaskOnClickMethod || !this.CheckingTouch || this.TempGesture == null || (double)Math.Abs(this.TempGesture.GetTouchToWorldPoint(100f).x - this.PositionOnTouch.x) <= 1.0 && (double)Math.Abs(this.TempGesture.GetTouchToWorldPoint(100f).y - this.PositionOnTouch.y) <= 1.0)
+        if (this.SkipTaskOnClickMethod || !this.CheckingTouch || this.TempGesture == null || Math.Abs(this.TempGesture.GetTouchToWorldPoint(100f).x - this.PositionOnTouch.x) <= 1.0 && Math.Abs(this.TempGesture.GetTouchToWorldPoint(100f).y - this.PositionOnTouch.y) <= 1.0)
             return;
         this.IsSkipPlaySound = true;
     }
@@ -44,7 +44,7 @@ public class SelectItemController : BaseButton
     public virtual bool DoChecking()
     {
         // Returns true for a real tap, or when checking is off or no touch was recorded.
-        if (!this.CheckingTouch || this.TempGesture == null || (double)Math.Abs(this.TempGesture.GetTouchToWorldPoint(100f).x - this.PositionOnTouch.x) <= 1.0 && (double)Math.Abs(this.TempGesture.GetTouchToWorldPoint(100f).y - this.PositionOnTouch.y) <= 1.0)
+        if (!this.CheckingTouch || this.TempGesture == null || Math.Abs(this.TempGesture.GetTouchToWorldPoint(100f).x - this.PositionOnTouch.x) <= 1.0 && Math.Abs(this.TempGesture.GetTouchToWorldPoint(100f).y - this.PositionOnTouch.y) <= 1.0)
             return true;
         this.IsSkipPlaySound = true;
         return false;
