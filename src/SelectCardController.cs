@@ -14,7 +14,7 @@ public class SelectCardController : SelectItemController
             return;
         // A finger that moved more than one world unit since touch start counts as a drag, so the
         // tap is ignored and its sound is skipped.
-        if (this.CheckingTouch && this.TempGesture != null && ((double)Math.Abs(this.TempGesture.GetTouchToWorldPoint(100f).x - this.PositionOnTouch.x) > 1.0 || (double)Math.Abs(this.TempGesture.GetTouchToWorldPoint(100f).y - this.PositionOnTouch.y) > 1.0))
+        if (this.CheckingTouch && this.TempGesture != null && (Math.Abs(this.TempGesture.GetTouchToWorldPoint(100f).x - this.PositionOnTouch.x) > 1.0 || Math.Abs(this.TempGesture.GetTouchToWorldPoint(100f).y - this.PositionOnTouch.y) > 1.0))
             this.IsSkipPlaySound = true;
         else if (this.SkipSelect)
             this.CardButton.TaskOnClickView();
@@ -30,7 +30,7 @@ public class SelectCardController : SelectItemController
         Singleton<GuiMenuController>.Instance.CardUI.CardSelect.InitialCardDrag(this.CardButton.EnemyLevel, this.CardButton.EnemyId, this.CardButton.CurrentCard, this.CardButton.TargetCard, this.CardButton.Energy, this.CardButton.KindCard, this.CardButton.CharacterType, this.CardButton.CharacterSubType);
         // The last argument is true only when enough copies are collected and the card is below
         // its maximum level.
-        Singleton<GuiMenuController>.Instance.CardUI.CardSelect.GetComponent<CardSelectController>().Setup((Action)(() => this.CardButton.TaskOnClickView()), (Action)(() => Singleton<GuiMenuController>.Instance.CardUI.SetupSwapUseCard(this.CardButton.EnemyLevel, this.CardButton.EnemyId, this.CardButton.CurrentCard, this.CardButton.TargetCard, this.CardButton.Energy, this.CardButton.KindCard, this.CardButton.CharacterType, this.CardButton.CharacterSubType)), Singleton<Gamemanager>.Instance.GetCoinNeedUpgradeNextLevel(this.CardButton.EnemyId, this.CardButton.EnemyLevel), this.CardButton.CurrentCard >= this.CardButton.TargetCard && this.CardButton.EnemyLevel < Singleton<Gamemanager>.Instance.GetCardMaxLevel(this.CardButton.EnemyId));
+        Singleton<GuiMenuController>.Instance.CardUI.CardSelect.GetComponent<CardSelectController>().Setup(() => this.CardButton.TaskOnClickView(), () => Singleton<GuiMenuController>.Instance.CardUI.SetupSwapUseCard(this.CardButton.EnemyLevel, this.CardButton.EnemyId, this.CardButton.CurrentCard, this.CardButton.TargetCard, this.CardButton.Energy, this.CardButton.KindCard, this.CardButton.CharacterType, this.CardButton.CharacterSubType), Singleton<Gamemanager>.Instance.GetCoinNeedUpgradeNextLevel(this.CardButton.EnemyId, this.CardButton.EnemyLevel), this.CardButton.CurrentCard >= this.CardButton.TargetCard && this.CardButton.EnemyLevel < Singleton<Gamemanager>.Instance.GetCardMaxLevel(this.CardButton.EnemyId));
         this.SetupPosition();
     }
 
@@ -55,25 +55,25 @@ public class SelectCardController : SelectItemController
     {
         if (!this.FollowSnap)
             return;
-        float num1 = UltiGenerics.DistanceNoAbs((Vector2)this.transform.position, (Vector2)Singleton<GuiMenuController>.Instance.CardUI.TargetLeft.position);
-        float num2 = UltiGenerics.DistanceNoAbs((Vector2)this.transform.position, (Vector2)Singleton<GuiMenuController>.Instance.CardUI.TargetRight.position);
-        float num3 = Singleton<GuiMenuController>.Instance.CardUI.ScrollEx.content.rect.width - Singleton<GuiMenuController>.Instance.CardUI.ScrollEx.viewport.rect.width;
-        float num4 = (float)this.transform.GetComponent<RectTransform>().rect.width / 2f;
+        float distanceLeft = UltiGenerics.DistanceNoAbs((Vector2)this.transform.position, (Vector2)Singleton<GuiMenuController>.Instance.CardUI.TargetLeft.position);
+        float distanceRight = UltiGenerics.DistanceNoAbs((Vector2)this.transform.position, (Vector2)Singleton<GuiMenuController>.Instance.CardUI.TargetRight.position);
+        float scrollableWidth = Singleton<GuiMenuController>.Instance.CardUI.ScrollEx.content.rect.width - Singleton<GuiMenuController>.Instance.CardUI.ScrollEx.viewport.rect.width;
+        float halfWidth = this.transform.GetComponent<RectTransform>().rect.width / 2f;
         // The card lies past the left edge, so content scrolls to bring its left side into view.
         // The offset is divided by the scrollable width to get a normalized position.
-        if ((double)num1 < -0.000999999974737875)
+        if (distanceLeft < -0.000999999974737875)
         {
             Singleton<GuiMenuController>.Instance.CardUI.SetDoneScrollSnap(false);
-            Singleton<GuiMenuController>.Instance.CardUI.ScrollTweener.Scroll(new Vector2(Mathf.Abs(this.transform.localPosition.x - num4) / num3, 0.0f), 0.1f);
+            Singleton<GuiMenuController>.Instance.CardUI.ScrollTweener.Scroll(new Vector2(Mathf.Abs(this.transform.localPosition.x - halfWidth) / scrollableWidth, 0.0f), 0.1f);
         }
         else
         {
             // 277.99 is used as the local X beyond which the right edge needs scrolling. Cards at
             // or left of it, or fully inside the right target, need no scroll.
-            if ((double)num2 <= 0.000999999974737875 || (double)this.transform.localPosition.x <= 277.991394042969)
+            if (distanceRight <= 0.000999999974737875 || this.transform.localPosition.x <= 277.991394042969)
                 return;
             Singleton<GuiMenuController>.Instance.CardUI.SetDoneScrollSnap(false);
-            Singleton<GuiMenuController>.Instance.CardUI.ScrollTweener.Scroll(new Vector2(Mathf.Abs(this.transform.localPosition.x - 277.991394042969f) / num3, 0.0f), 0.1f);
+            Singleton<GuiMenuController>.Instance.CardUI.ScrollTweener.Scroll(new Vector2(Mathf.Abs(this.transform.localPosition.x - 277.991394042969f) / scrollableWidth, 0.0f), 0.1f);
         }
     }
 
