@@ -61,8 +61,13 @@ namespace UnityEngine
             return max - available - (Thread.CurrentThread.IsThreadPoolThread ? 1 : 0);
         }
         /// <summary>Work of the game's own is running: more pool threads busy than when the loop was installed
-        /// (a test runner keeps some of its own busy).</summary>
-        static bool BackgroundBusy() => BusyThreads() > idleBusy || ThreadPool.PendingWorkItemCount > 0;
+        /// (a test runner keeps some of its own busy; those that end later lower that count).</summary>
+        static bool BackgroundBusy()
+        {
+            int busy = BusyThreads();
+            idleBusy = Math.Min(idleBusy, busy);
+            return busy > idleBusy || ThreadPool.PendingWorkItemCount > 0;
+        }
         public static void RunFor(float seconds)
         {
             int frames = Math.Max(1, (int)Math.Ceiling(seconds / FrameStep - 1e-4));
