@@ -83,7 +83,10 @@ namespace UnityEngine
         public static void Install()
         {
             Runtime.InstallContext();
-            idleBusy = Math.Max(0, BusyThreads());
+            // The least of a few samples, so pool work that happens to run at install (a timer's callback) is not
+            // taken for idle.
+            idleBusy = int.MaxValue;
+            for (int i = 0; i < 20; i++, Thread.Sleep(1)) idleBusy = Math.Min(idleBusy, Math.Max(0, BusyThreads()));
         }
     }
 
