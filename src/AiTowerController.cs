@@ -2,7 +2,6 @@ using UnityEngine;
 using TMPro;
 using MEC;
 using GameSparks.RT;
-using UniRx.Async;
 using DG.Tweening;
 using com.ootii.Messages;
 
@@ -131,11 +130,6 @@ public class AiTowerController : AiEnemyController
             if (spineEventHandler != null)
                 spineEventHandler.GetComponent<AnimationController>().PlayAttack();            
         }
-    }
-
-    public async void Wait()
-    {
-        await UniTask.WaitUntil(() => skeleton.AnimationName == "Idle");
     }
 
     /// <summary>
