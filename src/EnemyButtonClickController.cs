@@ -85,13 +85,7 @@ public class EnemyButtonClickController : MonoBehaviour
         Boder.sprite = Singleton<CharacterAssets>.Instance.CardData.TypeBoderCard[(int)KindCard];
         // IsSpellCard is set on every SetUp, so a reused button follows the land of its latest
         // SetUp.
-        if(characterLand == IECharacterLand.Spell){
-            IsSpellCard = true;
-        }
-        else
-        {
-            IsSpellCard = false;
-        }
+        IsSpellCard = characterLand == IECharacterLand.Spell;
     }
     /// <summary>
     /// Just for drag 
