@@ -335,7 +335,7 @@ namespace Minevik.Battle
 								{
 									// With a threshold of 60, a battle at 90 and 50 s away: the
 									// battle drops to 40 and totalTime becomes 30 + 2 × 20 = 70.
-									totalTime += 2 * (Math.Min((double)previousTimeBattle, (double)Singleton<Gamemanager>.Instance.ConstantValue.time_start_double_energy) - CurrentTimeBattle);
+									totalTime += 2 * (Math.Min(previousTimeBattle, Singleton<Gamemanager>.Instance.ConstantValue.time_start_double_energy) - CurrentTimeBattle);
 									checkResetCoeficTime = true;
 								}
 								else
