@@ -52,6 +52,7 @@ public class AiEnemy18Controller : AiEnemyRangeController
                    // Normal attacks reset the damage multiplier that the charge hit set to 2.
                    this.Character.damageMutiple = 1;
                     AIAttack();
+                    IsCanAttack = false;
                 }
                 else
                 {

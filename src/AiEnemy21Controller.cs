@@ -41,6 +41,7 @@ public class AiEnemy21Controller : AiEnemyRangeController
                 if (IsAvaiableAttack())
                 {
                     AIAttack();
+                    IsCanAttack = false;
 
                 }
                 else

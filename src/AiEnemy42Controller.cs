@@ -53,6 +53,7 @@ public class AiEnemy42Controller : AiEnemyRangeController
                     // OnEndSkill applies only to the charge hit.
                     Character.damageMutiple = 1f;
                     AIAttack();
+                    IsCanAttack = false;
                 }
                 else
                 {

@@ -130,6 +130,20 @@ public class ArenaTests
     }
 
     [Fact]
+    public void ARangedUnitAsksTheServerForAnAttackOnlyAfterTheLastOneCameBack()
+    {
+        // the Longbowman (28) in the deck's first slot, against the rival's Knight
+        var answers = Play.AnswersWithLogin(login => login["battleDeck"]["deck"][0]["deck"][0]["id"] = 28);
+        File.Copy(Path.Combine(Session(), "RTSession.json"), Path.Combine(answers, "RTSession.json"), true);
+        var output = RealTime("drag Card0 -6 0;wait 28;screen", answers);
+        Assert.Contains("Label: Longbowman", Play.Screens(output)[1]);
+        // its requests (genID 300) and the server's echoes of them alternate
+        var steps = System.Text.RegularExpressions.Regex.Matches(output, @"(SendData|packet) op 3 [^\n]*?(?:\{1:|,2:)300,").Select(m => m.Groups[1].Value);
+        Assert.Contains("SendData", steps);
+        Assert.DoesNotContain("SendData,SendData", string.Join(",", steps));
+    }
+
+    [Fact]
     public void ALatePingShowsTheNoConnectionOverlayOnceUntilThePingIsBack()
     {
         // the network holds the server's packets back 1.5 s from 5 s on
