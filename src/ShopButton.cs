@@ -22,8 +22,8 @@ public class ShopButton : SelectItemController
         if (SkipTaskOnClickMethod || Singleton<GuiMenuController>.Instance.CurrentIndex == IEButtonMenu.SHOP)
             return;
 
-        // GotoShop only runs when touch checking is on and a gesture exists; otherwise the tap
-        // does nothing.
+        // A touch that moved more than 1 unit is a drag and opens nothing; with touch checking off
+        // or no gesture recorded, the tap opens the shop as the other menu buttons do.
         if (CheckingTouch && TempGesture != null)
         {
             if (System.Math.Abs(TempGesture.GetTouchToWorldPoint(100).x - PositionOnTouch.x) > 1 || System.Math.Abs(TempGesture.GetTouchToWorldPoint(100).y - PositionOnTouch.y) > 1)
@@ -31,9 +31,9 @@ public class ShopButton : SelectItemController
                 IsSkipPlaySound = true;
                 return;
             }
-
-            GotoShop();
         }
+
+        GotoShop();
     }
 
     /// <summary>

@@ -69,6 +69,16 @@ public class ShopTests
     }
 
     [Fact]
+    public void TheShopButtonOpensTheShopWhenClickedWithoutATouch()
+    {
+        // as the top bar's coin and gem buttons click it
+        StartToMenu();
+        GuiMenuController.Instance.Shop_Button.TaskOnClick();
+        EngineLoop.RunFor(0.5f);
+        Assert.True(GuiMenuController.Instance.ShopUI.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void APaidGemPackAndEachPaidOfferGiveWhatTheyHoldOffersLeaveTheShopAndTheOrderListDecidesTheSections()
     {
         StartToMenu();
