@@ -130,6 +130,15 @@ public class ArenaTests
     }
 
     [Fact]
+    public void APauseOverTheDoubleEnergyStartShowsItOnReturn()
+    {
+        var screens = Play.Screens(RealTime("wait 53;screen;pause 9;wait 1;screen", Session(end: 300)));
+        Assert.Contains("TimeBattle: 2:0", screens[1]);
+        Assert.DoesNotContain("DoubleEnergyText", screens[1]);
+        Assert.Contains("DoubleEnergyText: x2 Energy", screens[2]);
+    }
+
+    [Fact]
     public void ARangedUnitAsksTheServerForAnAttackOnlyAfterTheLastOneCameBack()
     {
         // the Longbowman (28) in the deck's first slot, against the rival's Knight

@@ -356,11 +356,14 @@ namespace Minevik.Battle
 								disposableTimerDoubleEnergy?.Dispose();
 								connectableDoubleEnergy?.Connect()?.Dispose();
 								CurrentTimeDoubleEnergy -= (int)totalSecond;
-								// At zero the double-energy countdown is not restarted, so its
-								// completion handler does not run on this path.
+								// At zero the double-energy countdown is not restarted, so the time
+								// scale, music and icon of its completion are set here.
 								if (CurrentTimeDoubleEnergy <= 0)
 								{
 									CurrentTimeDoubleEnergy = 0;
+									StaticDatagame.SetScaleTime(1 * Singleton<Gamemanager>.Instance.ConstantValue.coeffic_time_scale_double_energy);
+									Singleton<SoundManager>.Instance.PlayBackgroundMusic(SoundNameBGM.Gameplay_BGM_X2);
+									Singleton<GuiLevelController>.Instance.DoubleEnergyIcon.SetActive(true);
 								}
 								else
 								{
