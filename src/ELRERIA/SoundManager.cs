@@ -202,10 +202,11 @@ namespace ELRERIA
             AudioClip clip = clipSoundEffectDicctionary[_soundName];
             // A spatialBlend of 1 makes the source fully 3D, 0 fully 2D.
             float spatialBlend = _is3dSound ? 1 : 0;
-            // Renting is asynchronous, so the setup below runs after this method has already
-            // returned.
+            // The player is kept for the caller when the rent hands it out at once.
+            SoundEffectPlayer player = null;
             soundEffectPool.RentAsync().Subscribe(sound =>
             {
+                player = sound;
                 sound.Init();
                 sound.Source.clip = clip;
                 sound.transform.position = _soundPosition;
@@ -236,9 +237,7 @@ namespace ELRERIA
                     soundEffectPool.Return(sound);
                 });
             });
-            // Always null, even on success, because the player is only known inside the
-            // asynchronous callback.
-            return null;
+            return player;
         }
 
         public void StopSoundEffect() 
