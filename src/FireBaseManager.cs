@@ -138,13 +138,19 @@ public class FireBaseManager : Singleton<FireBaseManager>
 
     private void DataReceive(Task<DataSnapshot> task)
     {
-        // On a fault nothing is set, so isCanRead stays false.
+        // On a fault the stored copy is read, as when the remote values are not active.
         if (!task.IsFaulted && task.IsCompleted)
         {
             Config.data = task.Result.GetRawJsonValue();
             isSaveNewData = true;
             isCanRead = true;
             StatusFirebase = 1;
+            Config.ReadDatabase();
+        }
+        else
+        {
+            Config.data = Config.GetObscuredPlayerPrefsDatabase();
+            isCanRead = true;
             Config.ReadDatabase();
         }
     }
