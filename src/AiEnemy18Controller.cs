@@ -52,7 +52,6 @@ public class AiEnemy18Controller : AiEnemyRangeController
                    // Normal attacks reset the damage multiplier that the charge hit set to 2.
                    this.Character.damageMutiple = 1;
                     AIAttack();
-                    IsCanAttack = false;
                 }
                 else
                 {

@@ -41,7 +41,6 @@ public class AiEnemy21Controller : AiEnemyRangeController
                 if (IsAvaiableAttack())
                 {
                     AIAttack();
-                    IsCanAttack = false;
 
                 }
                 else

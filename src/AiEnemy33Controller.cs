@@ -75,7 +75,6 @@ public class AiEnemy33Controller : AiEnemyRangeController
                 // Damage is reset to base before every normal attack.
                 Character.damageMutiple = 1f;
                 AIAttack();
-                IsCanAttack = false;
             }
             else
             {

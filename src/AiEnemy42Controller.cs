@@ -53,7 +53,6 @@ public class AiEnemy42Controller : AiEnemyRangeController
                     // OnEndSkill applies only to the charge hit.
                     Character.damageMutiple = 1f;
                     AIAttack();
-                    IsCanAttack = false;
                 }
                 else
                 {

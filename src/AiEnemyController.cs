@@ -63,9 +63,6 @@ public class AiEnemyController : EnemyBaseController
             if (IsAvaiableAttack())
             {
                 AIAttack();
-                // Clearing the flag sends the following ticks to the cooldown branch until the
-                // attack is made available again.
-                IsCanAttack = false;
             }
             else
             {
@@ -127,6 +124,9 @@ public class AiEnemyController : EnemyBaseController
     {
         // The attack goes out as a request through GamePlayDataController, not as a local hit.
         GamePlayDataController.Instance.RequestCardAttack(gameObject.GetComponent<Character>());
+        // Clearing the flag sends the following ticks to the cooldown branch until the attack is
+        // made available again, so one request goes out per cooldown.
+        IsCanAttack = false;
     }
 
     /// <summary>

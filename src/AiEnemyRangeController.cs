@@ -109,8 +109,6 @@ public class AiEnemyRangeController : AiEnemyController
                 if (IsAvaiableAttack())
                 {
                     AIAttack();
-                    // Cleared as in AiEnemyController, so one request goes out per cooldown.
-                    IsCanAttack = false;
                 }
                 else
                 {
